@@ -570,8 +570,8 @@ namespace Mivolin.App
             // DefaultValueHandling.Include on those properties.
             this.__O["Discount"] = this.Discount;
 
-            // DiscountType.None counts as unset and is removed.
-            if (this.DiscountType == DiscountType.None)
+            // DiscountType.Unspecified counts as unset and is removed.
+            if (this.DiscountType == DiscountType.Unspecified)
             {
                 if (this.__O.Property("DiscountType") != null)
                 {

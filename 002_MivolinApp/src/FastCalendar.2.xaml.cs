@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Mivolin.App
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FastCalendar : Xamarin.Forms.ContentView
     {
         /// <summary>

@@ -78,7 +78,7 @@ namespace Mivolin.App
             Grid.SetColumnSpan(header, 7);
             Grid.SetRow(header, 0);
 
-            var calendarIcon = new Image
+            var calendarIcon = new Xamarin.Forms.Image
             {
                 Source = "u_calendar",
                 HorizontalOptions = LayoutOptions.StartAndExpand,

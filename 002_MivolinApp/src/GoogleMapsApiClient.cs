@@ -14,7 +14,7 @@ using Neon.Net;
 using Neon.Retry;
 using Neon.Tasks;
 
-#if NETSTANDARD || NET461
+#if NETSTANDARD || NET461 || NET
 
 using System.Threading;
 using Newtonsoft.Json;

@@ -369,10 +369,10 @@ namespace Mivolin.App
                 __O = new JObject();
             }
 
-            // Submitted is never written: the key is removed instead. A fresh instance loaded from
-            // that JSON keeps default(OrderStatus), so reading back a saved Submitted result gives
+            // Unknown is never written: the key is removed instead. A fresh instance loaded from
+            // that JSON keeps default(OrderStatus), so reading back a saved Unknown result gives
             // default(OrderStatus).
-            if (Status == OrderStatus.Submitted)
+            if (Status == OrderStatus.Unknown)
             {
                 if (__O.Property("OrderStatus") != null)
                 {

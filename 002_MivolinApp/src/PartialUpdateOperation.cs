@@ -18,7 +18,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
-using System.Data.Linq;
 using System.Diagnostics;
 using Xamarin.Forms;
 using Xamarin.Essentials;

@@ -495,9 +495,9 @@ namespace Mivolin.App
                 __O["Discount"] = (JToken)Discount;
             }
 
-            // Currency.Unset is treated as "no value" and leaves no "Currency" key, the same way
+            // Currency.Unspecified is treated as "no value" and leaves no "Currency" key, the same way
             // zero works for the amounts.
-            if (this.Currency == Currency.Unset)
+            if (this.Currency == Currency.Unspecified)
             {
                 if (__O.Property("Currency") != null)
                 {

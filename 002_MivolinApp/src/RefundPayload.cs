@@ -407,9 +407,9 @@ namespace Mivolin.App
                 this.__O["Amount"] = RoundtripDataHelper.FromObject(Amount, typeof(RefundPayload), nameof(Amount));
             }
 
-            // None counts as unset. A StripeReason of None loaded from JSON is therefore dropped
+            // Unknown counts as unset. A StripeReason of Unknown loaded from JSON is therefore dropped
             // from __O on the next save.
-            if (StripeReason == StripeRefundReason.None)
+            if (StripeReason == StripeRefundReason.Unknown)
             {
                 if (this.__O.Property("StripeReason") != null)
                 {

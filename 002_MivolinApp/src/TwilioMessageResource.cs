@@ -805,9 +805,9 @@ namespace Mivolin.App
                 __O = new JObject();
             }
 
-            // The Invalid value is treated as unset: the field is removed from the JSON rather
+            // The Unknown value is treated as unset: the field is removed from the JSON rather
             // than written out.
-            if (this.Status == StatusEnum.Invalid)
+            if (this.Status == StatusEnum.Unknown)
             {
                 if (__O.Property("status") != null)
                 {
@@ -1038,8 +1038,8 @@ namespace Mivolin.App
                 __O["uri"] = this.Uri;
             }
 
-            // As with Status, Invalid means absent and the field is dropped on save.
-            if (this.Direction == DirectionEnum.Invalid)
+            // As with Status, Unknown means absent and the field is dropped on save.
+            if (this.Direction == DirectionEnum.Unknown)
             {
                 if (__O.Property("direction") != null)
                 {

@@ -506,7 +506,7 @@ namespace Mivolin.App
             set { if (value != __SignupDate) { __SignupDate = value; RaisePropertyChanged(); } }
         }
 
-        private UserRole __UserRole = UserRole.Default;
+        private UserRole __UserRole = UserRole.Unknown;
 
         /// <inheritdoc/>
         [JsonProperty(PropertyName = "UserRole", DefaultValueHandling = DefaultValueHandling.IgnoreAndPopulate, Required = Required.Default, Order = 0)]
@@ -767,9 +767,9 @@ namespace Mivolin.App
                 this.__O["SignupDate"] = RoundtripDataHelper.FromObject(this.SignupDate, typeof(User), nameof(this.SignupDate));
             }
 
-            // UserRole.Default is both the field's starting value and the omitted value, so a
+            // UserRole.Unknown is both the field's starting value and the omitted value, so a
             // missing key and the default role load the same.
-            if (this.UserRole == UserRole.Default)
+            if (this.UserRole == UserRole.Unknown)
             {
                 if (__O.Property("UserRole") != null)
                 {

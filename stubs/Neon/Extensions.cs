@@ -3,6 +3,9 @@
 using System.Collections.Generic;
 using System.Linq;
 
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
 namespace System
 {
     /// <summary>
@@ -16,6 +19,31 @@ namespace System
         public static bool IsEmpty<T>(this IEnumerable<T> items)
         {
             return !items.Any();
+        }
+    }
+}
+
+namespace Neon.Data
+{
+    /// <summary>
+    /// JSON extensions for the models.
+    /// </summary>
+    public static class RoundtripDataExtensions
+    {
+        /// <summary>
+        /// Serializes a value as <see cref="RoundtripDataHelper.Serialize"/> does.
+        /// </summary>
+        public static string Serialize(this object value, Formatting formatting)
+        {
+            return RoundtripDataHelper.Serialize(value, formatting);
+        }
+
+        /// <summary>
+        /// Reads a token as a <typeparamref name="T"/> with the given serializer.
+        /// </summary>
+        public static T ToObject<T>(this JToken token, JsonSerializer serializer)
+        {
+            return token.ToObject<T>(jsonSerializer: serializer);
         }
     }
 }
