@@ -139,8 +139,8 @@ namespace CustomerApp
             }
 
             CustomerInfo = await CustomerApiClient.Users.GetCurrentUserInfoAsync(
-                    targetAccount: targetAccount, 
-                    retryPolicy: LinearRetryPolicy);
+                    targetAccountId: targetAccount, 
+                    _retryPolicy: LinearRetryPolicy);
 
             FirebaseHelper.SetUserId(CustomerInfo.ActiveAccount.GetKey());
 

@@ -123,7 +123,7 @@ namespace Mivolin.App
             await LogEventAsync("trace", array);
         }
 
-        public static async void LogExceptionAsync(Exception e)
+        public static async Task LogExceptionAsync(Exception e)
         {
             if (IsWhiteListed)
             {
@@ -231,7 +231,7 @@ namespace Mivolin.App
             }
         }
 
-        public static bool SaveStringValueToDocument(Database db, string id, string key, string value)
+        public static bool SaveStringValueToDocument(this Database db, string id, string key, string value)
         {
             if (db == null)
             {

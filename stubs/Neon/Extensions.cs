@@ -2,6 +2,8 @@
 
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -19,6 +21,24 @@ namespace System
         public static bool IsEmpty<T>(this IEnumerable<T> items)
         {
             return !items.Any();
+        }
+    }
+
+    /// <summary>
+    /// Enum extensions.
+    /// </summary>
+    public static class EnumExtensions
+    {
+        /// <summary>
+        /// Returns the text a member is serialized as: its <see cref="EnumMemberAttribute"/> value,
+        /// else its name.
+        /// </summary>
+        public static string ToMemberString(this Enum value)
+        {
+            var name = value.ToString();
+            var member = value.GetType().GetField(name)?.GetCustomAttribute<EnumMemberAttribute>();
+
+            return member?.Value ?? name;
         }
     }
 }

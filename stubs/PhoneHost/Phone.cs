@@ -103,13 +103,18 @@ namespace PhoneHost
         }
 
         /// <summary>
-        /// Runs one command (show, tap HANDLE, type HANDLE TEXT, back, answer TEXT), waits until the app
+        /// Runs one command (show, tap HANDLE, type HANDLE TEXT, back, answer TEXT, quit), waits until the app
         /// has settled and returns the screen. A command that cannot be carried out throws ArgumentException
         /// or InvalidOperationException; what the app itself throws is shown as "! error:" lines.
         /// </summary>
         public string Run(string command)
         {
             command = (command ?? "").Trim();
+            if (command == "quit")
+            {
+                Dispose();
+                return "(the phone is off)";
+            }
             if (command.Length > 0)
             {
                 _ui.Invoke(() => Execute(command));
@@ -156,7 +161,7 @@ namespace PhoneHost
                 if (App != null)
                 {
                     _ui.Invoke(() => App.SendSleep());
-                    Settle();
+                    Settle(false);
                 }
             }
             catch (Exception e)
@@ -170,10 +175,7 @@ namespace PhoneHost
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
             // The old app's subscribers go too, as when a phone's app process ends.
             typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static)?.Invoke(null, null);
-            if (Application.Current == App)
-            {
-                Application.Current = null;
-            }
+            Application.Current = null;
             if (s_current == this)
             {
                 s_current = null;
@@ -225,14 +227,17 @@ namespace PhoneHost
             }
         }
 
-        /// <summary>Waits until the UI thread has been quiet for QuietTime and no async void work is left (or an alert waits).</summary>
-        private void Settle()
+        /// <summary>
+        /// Waits (up to SettleTimeout) until the UI thread has been quiet for QuietTime and, if asked,
+        /// no async void work started on it is left unless it waits for an alert.
+        /// </summary>
+        private void Settle(bool waitForAsync = true)
         {
             var clock = Stopwatch.StartNew();
             while (clock.Elapsed < SettleTimeout)
             {
                 Thread.Sleep(20);
-                if (_ui.IdleFor >= QuietTime && (_ui.Operations <= 0 || TopAlert != null))
+                if (_ui.IdleFor >= QuietTime && (!waitForAsync || _ui.Operations <= 0 || TopAlert != null))
                 {
                     return;
                 }

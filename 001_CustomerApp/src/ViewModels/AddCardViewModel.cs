@@ -74,7 +74,7 @@ namespace CustomerApp.ViewModels
                                    };
 
                         var publishableKey = await App.CustomerApiClient.Payments.GetStripePublishableKeyAsync(
-                            retryPolicy: App.LinearRetryPolicy);
+                            _retryPolicy: App.LinearRetryPolicy);
 
                         var paymentMethodId = await Mivolin.App.Stripe.CreatePaymentMethod(
                             publishableKey,
@@ -90,9 +90,9 @@ namespace CustomerApp.ViewModels
                             StripePaymentMethodId = paymentMethodId,
                             PaymentMethodType = EnumExtensions.ToMemberString(PaymentMethodType.Card),
                             PaymentProvider  = PaymentProvider.Stripe,
-                        }, retryPolicy: App.LinearRetryPolicy);
+                        }, _retryPolicy: App.LinearRetryPolicy);
 
-                        var result = await App.CustomerApiClient.Payments.GetPaymentMethodVerificationResultAsync(paymentMethodId, retryPolicy: App.LinearRetryPolicy);
+                        var result = await App.CustomerApiClient.Payments.GetPaymentMethodVerificationResultAsync(paymentMethodId, _retryPolicy: App.LinearRetryPolicy);
 
                         // Fails only when there is a workflow error and the status is not
                         // succeeded; a succeeded status is accepted even with an error present.

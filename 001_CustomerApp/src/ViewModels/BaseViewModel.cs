@@ -1,11 +1,9 @@
 using Xamarin.Forms;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using Mivolin.App;
 using Mivolin.Common;
-using Mivolin.Common.Managers;
-using Mivolin.Common.Diagnostics;
 using Xamarin.Essentials;
-using static Mivolin.App.StandardPopup;
 using Sharpnado.Shadows;
 using Rg.Plugins.Popup.Services;
 
@@ -19,7 +17,7 @@ namespace CustomerApp.ViewModels
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public void OnPropertyChanged(string name)
+        public void OnPropertyChanged([CallerMemberName] string name = null)
         {
             if (PropertyChanged != null)
             {
@@ -29,7 +27,7 @@ namespace CustomerApp.ViewModels
 
         /// <summary>
         /// Returns a new CustomerPrice and never mutates priceParam. With no applied discount, or a
-        /// type other than Fixed or Percent, the copy keeps the original amount.
+        /// type other than Amount or Percent, the copy keeps the original amount.
         /// </summary>
         public CustomerPrice GetDiscountedPrice(CustomerPrice priceParam)
         {
@@ -43,9 +41,9 @@ namespace CustomerApp.ViewModels
             if (App.AppliedDiscount != null)
             {
                 var discount = App.AppliedDiscount;
-                if (discount.DiscountType == DiscountType.Fixed)
+                if (discount.DiscountType == DiscountType.Amount)
                 {
-                    // Fixed subtracts the discount amount directly. For example, 20.00 with a 5.00
+                    // Amount subtracts the discount amount directly. For example, 20.00 with a 5.00
                     // discount gives 15.00. Tax is copied unchanged.
                     discountedPrice.Amount = discountedPrice.Amount - discount.Amount;
                     return discountedPrice;

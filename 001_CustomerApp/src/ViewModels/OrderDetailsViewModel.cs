@@ -882,7 +882,7 @@ namespace CustomerApp.ViewModels
             App.CurrentOrder.Id = currentOrderId;
             TimeWindow selectedPickup = PickupTimeWindows.Where(timeWindow => timeWindow.IsSelected).FirstOrDefault();
             TimeWindow selectedDelivery = DeliveryTimeWindows.Where(timeWindow => timeWindow.IsSelected).FirstOrDefault();
-            App.CurrentOrder.OrderStatus = OrderStatus.Scheduled;
+            App.CurrentOrder.OrderStatus = OrderStatus.Placed;
             App.CurrentOrder.PickUpTimeWindow = selectedPickup;
             App.CurrentOrder.DeliveryTimeWindow = selectedDelivery;
             App.CurrentOrder.AccountId = App.CustomerInfo.ActiveAccount.GetKey();

@@ -71,7 +71,7 @@ namespace CustomerApp.ViewModels
 
                             // Uses the retry policy because this call starts phone verification
                             // and a transient failure would block signup.
-                            App.CustomerInfo.User = (await App.CustomerApiClient.Users.SignupPhoneAsync(new CustomerAppSignupPhonePayload { Phone = signupPhone}, policy: App.LinearRetryPolicy));
+                            App.CustomerInfo.User = (await App.CustomerApiClient.Users.SignupPhoneAsync(new CustomerAppSignupPhonePayload { Phone = signupPhone}, _retryPolicy: App.LinearRetryPolicy));
                             
                             // The zip is saved only after signup succeeds; ProductViewModel later
                             // reads it to load the catalog.

@@ -274,7 +274,7 @@ namespace CustomerApp.ViewModels
             {
                 InstallationId = id,
                 PushChannel = PushChannel,
-                Platform = NotificationPlatform.Android,
+                Platform = NotificationPlatform.Fcm,
                 Templates = new Dictionary<string, InstallationTemplate>(),
                 Tags = new ObservableCollection<string> { App.CustomerInfo.User.GetKey(), App.CustomerInfo.ActiveAccount.GetKey(), "Android" }
             };
@@ -293,7 +293,7 @@ namespace CustomerApp.ViewModels
             {
                 InstallationId = id,
                 PushChannel = PushChannel,
-                Platform = NotificationPlatform.Apple,
+                Platform = NotificationPlatform.Apns,
                 Templates = new Dictionary<string, InstallationTemplate>(),
                 Tags = new ObservableCollection<string> { App.CustomerInfo.User.GetKey(), App.CustomerInfo.ActiveAccount.GetKey(), "iOS" }
             };

@@ -92,7 +92,7 @@ namespace CustomerApp.ViewModels
                 // which is an error unless the constructor or an earlier check changed it.
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
-                    status = await App.CustomerApiClient.Status.CheckMivolinStatusAsync(App.CurrentVersion, Device.RuntimePlatform, userId: App.CustomerInfo?.User?.Id, policy: App.LinearRetryPolicy);
+                    status = await App.CustomerApiClient.Status.CheckMivolinStatusAsync(App.CurrentVersion, Device.RuntimePlatform, userid: App.CustomerInfo?.User?.Id, _retryPolicy: App.LinearRetryPolicy);
                 }
 
             }
@@ -147,7 +147,7 @@ namespace CustomerApp.ViewModels
                             {
                                 throw new Exception("Failed to find valid account.");
                             }
-                            else if (App.CustomerInfo.ActiveAccount.Status == AccountStatus.Suspended)
+                            else if (App.CustomerInfo.ActiveAccount.Status == AccountStatus.Blocked)
                             {
                                 throw new Exception("Account blocked.");
                             }

@@ -101,7 +101,7 @@ namespace CustomerApp.Views
                     var response = await App.CustomerApiClient.Users.VerifyPhoneAsync(verificationPayload, default(CancellationToken), App.LinearRetryPolicy);
                     switch (response.ResultType)
                     {
-                        case SMSVerificationResultType.NotFound:
+                        case SMSVerificationResultType.NotEqual:
                             {
                                 busyIndicator.IsVisible = false;
                                 busyIndicator.IsEnabled = false;
@@ -129,7 +129,7 @@ namespace CustomerApp.Views
                             }
 
                             return;
-                        case SMSVerificationResultType.UserBlocked: // user has been blocked
+                        case SMSVerificationResultType.Blocked: // user has been blocked
                             {
                                 busyIndicator.IsVisible = false;
                                 busyIndicator.IsEnabled = false;
@@ -138,7 +138,7 @@ namespace CustomerApp.Views
                             }
 
                             return;
-                        case SMSVerificationResultType.Success:
+                        case SMSVerificationResultType.Verified:
                             {
                                 AppHelper.LogEventAsync("verifiedCode", "phone=" + 
                                     App.CustomerInfo.User.Phone.CallingCode +
@@ -148,7 +148,7 @@ namespace CustomerApp.Views
 
                             break;
                     }
-                    // Only Success breaks out of the switch, but any result type without a case
+                    // Only Verified breaks out of the switch, but any result type without a case
                     // also lands here and fails this check when no JWT came back.
                     if (response.JWT == null)
                     {
@@ -249,8 +249,8 @@ namespace CustomerApp.Views
                     autoVerification.StartVerifier();
                 }
                 var response = await App.CustomerApiClient.Users.ResendVerificationCodeAsync(App.CustomerInfo.User.Phone.FormatPhoneNumber());
-                // Any result other than Sent is treated as a failure and goes to the catch below.
-                if (response != SMSVerificationResultType.Sent)
+                // Any result other than Resend is treated as a failure and goes to the catch below.
+                if (response != SMSVerificationResultType.Resend)
                 {
                     throw new Exception("Could not resend verification code.");
                 }

@@ -61,13 +61,13 @@ namespace CustomerApp.Views
                         var response = await App.CustomerApiClient.Status.UnsafeCheckMivolinStatusAsync(App.CurrentVersion,
                                                                                   Device.RuntimePlatform,
                                                                                   App.CustomerInfo?.User?.Id,
-                                                                                  retryPolicy: App.LinearRetryPolicy);
+                                                                                  _retryPolicy: App.LinearRetryPolicy);
                         // Any status other than Good, or a failed response, leaves success false
                         // and polling continues.
                         if(response.IsSuccess)
                         {
                             var status = response.As<MivolinStatus>();
-                            if(status.Status == StatusMessageType.Good)
+                            if(status.Status == StatusMessageType.Ok)
                             {
                                 success = true;
                             }

@@ -1,6 +1,4 @@
 using Mivolin.App;
-using Mivolin.App.Models;
-using Mivolin.Common.Models;
 using System;
 using Xamarin.Forms;
 

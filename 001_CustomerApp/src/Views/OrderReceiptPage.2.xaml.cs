@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CustomerApp.Views
 {
-    [QueryProperty(nameof(OrderId), "orderid")]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderReceiptPage : ContentPage
     {
         /// <summary>

@@ -11,7 +11,8 @@ namespace Mivolin.App.Controls
 	public enum StepProgressMode
     {
 		FillCompleted,
-		FillCurrent
+		FillCurrent,
+		Dots
     }	
 
 	/// <summary>
