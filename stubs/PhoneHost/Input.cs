@@ -228,9 +228,13 @@ namespace PhoneHost
             Page overlay = TopOverlay?.Invoke();
             if (overlay != null)
             {
+                // Only the app's own OnBackButtonPressed may keep the popup open: Page's own would pop a
+                // modal page when the popup's parent is the application.
+                MethodInfo onBack = overlay.GetType().GetMethod("OnBackButtonPressed", BindingFlags.NonPublic | BindingFlags.Instance);
+                bool ownBack = onBack != null && onBack.DeclaringType.Assembly != typeof(Page).Assembly;
                 return () =>
                 {
-                    if (!overlay.SendBackButtonPressed() && CloseOverlay?.Invoke() != true)
+                    if (!(ownBack && overlay.SendBackButtonPressed()) && CloseOverlay?.Invoke() != true)
                     {
                         Note("the popup did not close");
                     }

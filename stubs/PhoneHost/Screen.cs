@@ -373,11 +373,11 @@ namespace PhoneHost
             }
         }
 
-        /// <summary>Shell tabs of the current shell item, or the pages of a TabbedPage, as tappable lines.</summary>
+        /// <summary>The tabs of the current shell item (unless the page hides the tab bar), or the pages of a TabbedPage.</summary>
         private void Tabs(List<Page> chain)
         {
             ShellItem item = chain.OfType<Shell>().FirstOrDefault()?.CurrentItem;
-            if (item != null)
+            if (item != null && Shell.GetTabBarIsVisible(chain[chain.Count - 1]))
             {
                 IReadOnlyList<ShellSection> sections = ((IShellItemController)item).GetItems();
                 for (int i = 0; sections.Count > 1 && i < sections.Count; i++)

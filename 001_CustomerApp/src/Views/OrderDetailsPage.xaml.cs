@@ -23,6 +23,18 @@ namespace CustomerApp.Views
         {
             InitializeComponent();
 
+            // the time window rows, and the special instruction blocks built by q
+            pickupWindows.ItemTemplate = CreateTimeSlotTemplate();
+            deliveryWindows.ItemTemplate = CreateTimeSlotTemplate();
+            var instructionTemplate = new DataTemplate();
+            var instructionBlock = new q
+            {
+                parentValues = new object[] { instructionTemplate, specialInstructions, pageLayout, this },
+                root = this
+            };
+            ((Xamarin.Forms.Internals.IDataTemplate)instructionTemplate).LoadTemplate = instructionBlock.LoadDataTemplate;
+            BindableLayout.SetItemTemplate(specialInstructions, instructionTemplate);
+
             // create the view model
             orderDetailsViewModel = new OrderDetailsViewModel();
 
@@ -94,6 +106,27 @@ namespace CustomerApp.Views
             // set.
             orderDetailsViewModel.DeliveryDate = orderDetailsViewModel.GetDeliveryDate();
             await Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Builds one special instruction block; its parents, nearest first, give the resources
+        /// and names it looks up. Its option rows are built by r.
+        /// </summary>
+        private sealed partial class q
+        {
+            public object[] parentValues;
+            public OrderDetailsPage root;
+
+            private sealed class r
+            {
+                public object[] parentValues;
+                public OrderDetailsPage root;
+
+                internal object LoadDataTemplate()
+                {
+                    return root.LoadDataTemplate();
+                }
+            }
         }
 
         private void DeliveryNotes_TextChanged(object sender, TextChangedEventArgs e)

@@ -49,7 +49,7 @@ namespace CustomerApp.Views {
                 global::Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(rj = new global::Xamarin.Forms.StackLayout(), (new global::System.Uri(@"Views\Main\Order\OrderDetailsPage.xaml;assembly=CustomerApp", global::System.UriKind.Relative)), 393, 38);
                 global::Xamarin.Forms.Internals.NameScope rk = new global::Xamarin.Forms.Internals.NameScope();
                 global::Xamarin.Forms.Internals.NameScope.SetNameScope(rj, rk);
-                rk.RegisterName("instructionStackLayout", rj);
+                ((global::Xamarin.Forms.Internals.INameScope)rk).RegisterName("instructionStackLayout", rj);
                 if ((rj.StyleId == null)) {
                     rj.StyleId = "instructionStackLayout";
                 }
@@ -59,7 +59,7 @@ namespace CustomerApp.Views {
                 c.SetValue(global::Xamarin.Forms.View.MarginProperty, new global::Xamarin.Forms.Thickness(0));
                 rj.Children.Add(c);
                 d.Path = "Name";
-                global::Xamarin.Forms.BindingBase rl = d.ProvideValue(null);
+                global::Xamarin.Forms.BindingBase rl = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)d).ProvideValue(null);
                 o.SetBinding(global::Xamarin.Forms.Label.TextProperty, rl);
                 e.Key = "BoldSection";
                 global::Xamarin.Forms.Xaml.StaticResourceExtension te = e;
@@ -171,7 +171,7 @@ namespace CustomerApp.Views {
                 rh.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xamarin.Forms.Thickness(0D, 5D, 0D, 5D));
                 rh.SetValue(global::Xamarin.Forms.Frame.HasShadowProperty, false);
                 @do.Path = "Options";
-                global::Xamarin.Forms.BindingBase ry = @do.ProvideValue(null);
+                global::Xamarin.Forms.BindingBase ry = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)@do).ProvideValue(null);
                 rg.SetBinding(global::Xamarin.Forms.ItemsView.ItemsSourceProperty, ry);
                 rg.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.White);
                 id.Key = "DoubleMultiplierConverter";
@@ -211,7 +211,7 @@ namespace CustomerApp.Views {
                 @if.Converter = ((global::Xamarin.Forms.IValueConverter)(sc));
                 @if.ConverterParameter = "50";
                 @if.Path = "Options.Count";
-                global::Xamarin.Forms.BindingBase sd = @if.ProvideValue(null);
+                global::Xamarin.Forms.BindingBase sd = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)@if).ProvideValue(null);
                 rg.SetBinding(global::Xamarin.Forms.VisualElement.HeightRequestProperty, sd);
                 rg.SetValue(global::Xamarin.Forms.SelectableItemsView.SelectionModeProperty, global::Xamarin.Forms.SelectionMode.Single);
                 @or.SetValue(global::Mivolin.App.Behaviors.EventToCommandBehavior.EventNameProperty, "SelectionChanged");
@@ -252,10 +252,10 @@ namespace CustomerApp.Views {
                 object sh = uo.ProvideValue(up);
                 @is.Source = sh;
                 @is.Path = "BindingContext.OptionChangedCommand";
-                global::Xamarin.Forms.BindingBase si = @is.ProvideValue(null);
+                global::Xamarin.Forms.BindingBase si = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)@is).ProvideValue(null);
                 @or.SetBinding(global::Mivolin.App.Behaviors.EventToCommandBehavior.CommandProperty, si);
                 on.Path = "Options";
-                global::Xamarin.Forms.BindingBase sj = on.ProvideValue(null);
+                global::Xamarin.Forms.BindingBase sj = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)on).ProvideValue(null);
                 @or.SetBinding(global::Mivolin.App.Behaviors.EventToCommandBehavior.CommandParameterProperty, sj);
                 ((global::System.Collections.Generic.ICollection<global::Xamarin.Forms.Behavior>)(rg.GetValue(global::Xamarin.Forms.VisualElement.BehaviorsProperty))).Add(@or);
                 global::Xamarin.Forms.DataTemplate ux = pw;

@@ -222,7 +222,7 @@ namespace CustomerApp.Views
                     HeightRequest = 26,
                     Children =
                     {
-                        new Image
+                        new Xamarin.Forms.Image
                         {
                             HorizontalOptions = LayoutOptions.Center,
                             VerticalOptions = LayoutOptions.Center,
@@ -283,7 +283,7 @@ namespace CustomerApp.Views
                     HeightRequest = 26,
                     Children =
                     {
-                        new Image
+                        new Xamarin.Forms.Image
                         {
                             // A 1-unit top and bottom margin sets the cancel icon slightly apart
                             // from the delivered icon, which has no margin. Both rows request a

@@ -1,7 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
+using Xamarin.Forms.Internals;
 using Mivolin.App;
+using CustomerApp.ViewModels;
 namespace CustomerApp.Views
 {
     public partial class OrderHistoryPage : ContentPage
@@ -10,6 +12,27 @@ namespace CustomerApp.Views
         {
             // Builds the XAML layout; its bindings stay empty until a BindingContext is set.
             InitializeComponent();
+
+            // The list's empty item template is filled by the order card of s.
+            var itemTemplate = ordersList.ItemTemplate;
+            var card = new s
+            {
+                parentValues = new object[] { itemTemplate, ordersList, pageLayout, this },
+                root = this
+            };
+            ((IDataTemplate)itemTemplate).LoadTemplate = card.LoadDataTemplate;
+
+            BindingContext = new OrderHistoryViewModel();
+        }
+
+        /// <summary>
+        /// Builds one order card; its parents, nearest first, give the resources and names it
+        /// looks up.
+        /// </summary>
+        private sealed partial class s
+        {
+            public object[] parentValues;
+            public OrderHistoryPage root;
         }
     }
 }

@@ -15,6 +15,23 @@ namespace CustomerApp.Views
     public partial class OrderReceiptPage : ContentPage
     {
         private string imageUrl;
+        private FFImageLoading.Forms.CachedImage webImage;
+        private Label taxLabel;
+
+        /// <summary>
+        /// Builds one row of the wash instruction list: the checked entry of
+        /// <see cref="CreateCheckedItemTemplate"/>.
+        /// </summary>
+        private sealed class WashInstructionTemplate
+        {
+            public object[] parentValues;
+            public OrderReceiptPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateCheckedItemTemplate().CreateContent();
+            }
+        }
 
         string orderid { get; set; }
         public string OrderId

@@ -10,6 +10,8 @@ namespace CustomerApp.Views
         public OrderReviewPage()
         {
             InitializeComponent();
+            orderProducts.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            washInstructions.ItemTemplate = CreateCheckedInfoTemplate();
             // Each page instance gets its own view model; XAML bindings resolve against it once
             // set.
             BindingContext = new OrderReviewViewModel();
