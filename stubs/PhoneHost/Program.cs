@@ -3,7 +3,12 @@
 
 using System;
 using System.IO;
+using System.Linq;
 
+using CustomerApp;
+using Mivolin.App.Native;
+using Mivolin.Common;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace PhoneHost
@@ -37,11 +42,46 @@ namespace PhoneHost
         // hook the popup stand-in (phone.TopOverlay, phone.CloseOverlay), and make the app.
         // ==================================================================================
 
-        /// <summary>Makes the app that the phone runs.</summary>
+        /// <summary>
+        /// Makes the app that the phone runs. The setting MIVOLIN_CUSTOMER_API (host, or
+        /// host:port; default localhost) points the app's customer API at this machine.
+        /// </summary>
         public static Application CreateApp(Phone phone)
         {
-            throw new NotImplementedException(
-                "PhoneHost.Program.CreateApp: the app is not hooked up yet; return new CustomerApp.App() here after its setup.");
+            var setting = (Environment.GetEnvironmentVariable("MIVOLIN_CUSTOMER_API") ?? "localhost").Split(':');
+            var map = MivolinServiceMap.CloneWithNewAdress(MivolinServiceMap.ProductionCustomerApp, setting[0]);
+
+            if (setting.Length > 1)
+            {
+                map["customer-api"].Endpoints.Default.Port = int.Parse(setting[1]);
+            }
+
+            MivolinServiceMap.serviceMaps["production-customer-app"] = map;
+
+            // Cards go to the Stripe stand-in of the same server unless a setting says otherwise.
+            if (Environment.GetEnvironmentVariable("MIVOLIN_STRIPE_API") == null)
+            {
+                global::Stripe.StripeConfiguration.ApiBase = new Uri(map["customer-api"].Endpoints.Default.Uri, "/stripe").ToString();
+            }
+
+            Phone.Register<IFirebaseHelper>(new PhoneFirebase());
+            Phone.Register<IAppsFlyer>(new PhoneAppsFlyer());
+            Phone.Register<IFacebookHelper>(new PhoneFacebook());
+            Phone.Register<IAutoVerifier>(new PhoneAutoVerifier());
+            Phone.Register<IPNSGrabber>(new PhonePushTokens());
+
+            phone.TopOverlay = () => PopupNavigation.Instance.PopupStack.LastOrDefault();
+            phone.CloseOverlay = () =>
+            {
+                if (PopupNavigation.Instance.PopupStack.Count == 0)
+                {
+                    return false;
+                }
+                PopupNavigation.Instance.PopAsync();
+                return true;
+            };
+
+            return new CustomerApp.App();
         }
 
         /// <summary>Runs commands until "quit" or the end of the input, writing the screen after each.</summary>
