@@ -102,7 +102,10 @@ namespace CustomerApp
             // The local database is opened before the first page so startup pages can use it.
             MainPage = new NavigationPage(new StartupPage());
 
-            Resources.MergedDictionaries.Add(AppResources.SharedInstance);
+            // The style dictionaries are merged directly, so that a key of theirs is found by the
+            // resource indexer as well as by StaticResource.
+            Resources.MergedDictionaries.Add(MainStyles.SharedInstance);
+            Resources.MergedDictionaries.Add(ControlStyles.SharedInstance);
         }
 
         protected override void OnSleep()

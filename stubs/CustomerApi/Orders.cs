@@ -104,7 +104,11 @@ namespace CustomerApi
                         throw new ApiException(409, "An order with this id exists.");
                     }
 
-                    return new PlaceCustomerOrderResult { CustomerOrder = CustomerOrder.CreateFrom(placed.Json) };
+                    var again = CustomerOrder.CreateFrom(placed.Json);
+
+                    again.OrderStatus = placed.Status;
+
+                    return new PlaceCustomerOrderResult { CustomerOrder = again };
                 }
 
                 Grant grant;

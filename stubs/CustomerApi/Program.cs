@@ -221,7 +221,7 @@ namespace CustomerApi
 
         private static UserRecord Caller(HttpContext context)
         {
-            return (UserRecord)context.Items[typeof(UserRecord)];
+            return context.Items[typeof(UserRecord)] as UserRecord ?? throw new ApiException(401, "A Bearer token is required.");
         }
 
         private static async Task<string> Body(HttpContext context)

@@ -118,7 +118,30 @@ namespace PhoneHost
             {
                 return () => isChecked.SetValue(view, !(bool)isChecked.GetValue(view));
             }
+            View inner = Inside(view).FirstOrDefault(v => v.IsEnabled && IsTappable(v));
+            if (inner != null)
+            {
+                return () => SendTaps(inner);
+            }
             return () => Note("nothing happens: it takes no taps");
+        }
+
+        /// <summary>The views inside a view, nearest first.</summary>
+        private static IEnumerable<View> Inside(Element element)
+        {
+            var queue = new Queue<Element>(((IElementController)element).LogicalChildren);
+            while (queue.Count > 0)
+            {
+                Element next = queue.Dequeue();
+                if (next is View view)
+                {
+                    yield return view;
+                }
+                foreach (Element child in ((IElementController)next).LogicalChildren)
+                {
+                    queue.Enqueue(child);
+                }
+            }
         }
 
         private static void SendTaps(View view)

@@ -91,7 +91,7 @@ namespace PhoneHost
 
         public IIsolatedStorageFile GetUserStoreForApplication()
         {
-            throw new NotSupportedException("The phone stand-in has no isolated storage.");
+            return new PhoneStorage();
         }
 
         public void OpenUriAction(Uri uri)
@@ -207,6 +207,34 @@ namespace PhoneHost
             var style = new Style(typeof(Label));
             style.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = fontSize });
             return style;
+        }
+    }
+
+    /// <summary>The app's own storage (image cache): a folder in the phone's data folder.</summary>
+    internal sealed class PhoneStorage : IIsolatedStorageFile
+    {
+        private static string Root => Path.Combine(Environment.GetEnvironmentVariable("MIVOLIN_PHONE_DATA") ?? Directory.GetCurrentDirectory(), "storage");
+
+        private static string Full(string path) => Path.Combine(Root, path);
+
+        public Task CreateDirectoryAsync(string path)
+        {
+            Directory.CreateDirectory(Full(path));
+            return Task.CompletedTask;
+        }
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
+            return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
     }
 }

@@ -65,7 +65,15 @@ namespace PhoneHost
             {
                 string title = string.IsNullOrEmpty(page.Title) ? "" : Flat(page.Title) + " ";
                 _screen.Append(overlay != null ? "Popup: " : "Page: ").Append(title).Append('(').Append(page.GetType().Name).Append(")\n");
-                Walk(page, 0, "");
+                try
+                {
+                    Walk(page, 0, "");
+                }
+                catch (Exception e)
+                {
+                    // The app's own code (a template, a converter) failed while the screen was drawn.
+                    _screen.Append("! error: ").Append(Flat(e.ToString())).Append('\n');
+                }
                 if (overlay == null)
                 {
                     Tabs(chain);
@@ -161,6 +169,13 @@ namespace PhoneHost
                     WalkChildren(scroll, new[] { scroll.Content }, depth, scope);
                     break;
                 case ContentView contentView:
+                    // A named control of the app's own (a ContentView) gets a line, and a tap on it
+                    // goes to the part inside that takes taps.
+                    if (contentView.GetType().Assembly != typeof(View).Assembly && !string.IsNullOrEmpty(contentView.StyleId) && !IsTappable(contentView))
+                    {
+                        Line(contentView, depth, scope, contentView.GetType().Name, null);
+                        depth++;
+                    }
                     WalkChildren(contentView, new[] { contentView.Content }, depth, scope);
                     break;
                 case Layout<View> layout:
@@ -218,6 +233,7 @@ namespace PhoneHost
         /// <summary>A CollectionView or CarouselView: its header, items (through their templates) and footer.</summary>
         private void WalkItemsView(ItemsView view, int depth, string scope)
         {
+            Scrolling.Watch(view);
             var templates = s_templateViews.GetOrCreateValue(view);
             var used = new HashSet<string>();
             bool grouped = view is GroupableItemsView groupable && groupable.IsGrouped;
@@ -449,16 +465,41 @@ namespace PhoneHost
         /// <summary>The element's x:Name (XAML keeps it in StyleId), else the next number.</summary>
         private string NewHandle(Element element, string scope)
         {
-            if (string.IsNullOrEmpty(element.StyleId) || element.StyleId.Contains(' '))
+            string name = ScopeName(element) ?? element.StyleId;
+            if (string.IsNullOrEmpty(name) || name.Contains(' '))
             {
                 return NextNumber();
             }
-            string handle = scope + element.StyleId;
+            string handle = scope + name;
             for (int i = 2; _targets.ContainsKey(handle); i++)
             {
-                handle = scope + element.StyleId + "#" + i;
+                handle = scope + name + "#" + i;
             }
             return handle;
+        }
+
+        private static readonly FieldInfo s_names = typeof(NameScope).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+            .First(f => typeof(IDictionary<string, object>).IsAssignableFrom(f.FieldType));
+
+        /// <summary>
+        /// The x:Name an element has in the page (or template) around it: a control named in the
+        /// page keeps that name even when its own XAML names its root otherwise.
+        /// </summary>
+        private static string ScopeName(Element element)
+        {
+            for (Element outer = element.Parent; outer != null; outer = outer.Parent)
+            {
+                if (NameScope.GetNameScope(outer) is NameScope scope)
+                {
+                    var names = (IDictionary<string, object>)s_names.GetValue(scope);
+                    string name = names.FirstOrDefault(n => ReferenceEquals(n.Value, element)).Key;
+                    if (name != null)
+                    {
+                        return name;
+                    }
+                }
+            }
+            return null;
         }
 
         private string NextNumber()
@@ -511,6 +552,11 @@ namespace PhoneHost
         private static string CustomText(View view)
         {
             string text = view.GetType().GetProperty("Text", BindingFlags.Public | BindingFlags.Instance)?.GetValue(view) as string;
+            if (view is Image image && image.Source is UriImageSource remote)
+            {
+                // A picture loaded from the network: its address.
+                text = remote.Uri?.ToString();
+            }
             foreach (string name in new[] { "IsChecked", "IsSelected" })
             {
                 PropertyInfo property = view.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);

@@ -57,9 +57,9 @@ namespace Xamarin.Essentials
     public static class DeviceDisplay
     {
         /// <summary>
-        /// The main screen: 1080 pixels wide at 2.625 pixels per device-independent unit.
+        /// The main screen: 1080 pixels wide at 3 pixels per device-independent unit (360 units).
         /// </summary>
-        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 2.625);
+        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 3);
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ namespace CustomerApp.Views
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             SetValue(Shell.BackgroundColorProperty, Color.White);
             SetValue(Shell.TitleColorProperty, Color.Black);
-            SetBinding(TitleProperty, new Binding("PrettyId"));
+            SetBinding(TitleProperty, new Binding("Order.PrettyId"));
 
             var scroll = new ScrollView();
             var content = new StackLayout

@@ -28,9 +28,9 @@ namespace CustomerApp.Views
 				layout.Children.Add(image);
 
 				label.Margin = new Thickness(3d, 0d, 0d, 0d);
-				// An empty Binding binds to the whole BindingContext, so the label shows the bound
-				// item's string form.
-				label.SetBinding(Label.TextProperty, new Binding());
+				// A "." binding binds to the whole BindingContext, so the label shows the bound item's
+				// string form.
+				label.SetBinding(Label.TextProperty, new Binding("."));
 				label.Style = FindStyle("InfoSection");
 				label.HorizontalOptions = LayoutOptions.Start;
 				label.VerticalOptions = LayoutOptions.Center;
