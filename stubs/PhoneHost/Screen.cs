@@ -193,6 +193,11 @@ namespace PhoneHost
                     {
                         Line(view, depth, scope, view.GetType().Name, null);
                     }
+                    else if (view is Image named && !string.IsNullOrEmpty(ScopeName(named) ?? named.StyleId))
+                    {
+                        // A named picture (a check mark, an icon the page shows or hides): its file.
+                        Line(view, depth, scope, "Image", (named.Source as FileImageSource)?.File);
+                    }
                     break;
             }
         }

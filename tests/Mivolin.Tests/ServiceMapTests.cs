@@ -13,15 +13,16 @@ namespace Mivolin.Tests
         [Fact]
         public void CustomerAppCloneGoesToTheNewAddressOverHttpOnPort8300()
         {
-            var clone = MivolinServiceMap.CloneWithNewAdress(MivolinServiceMap.ProductionCustomerApp, "localhost");
+            // The test map is built as the production one is; the phone replaces the production one.
+            var clone = MivolinServiceMap.CloneWithNewAdress(MivolinServiceMap.TestProductionCustomerApp, "localhost");
             var endpoint = clone["customer-api"].Endpoints.Default;
 
             Assert.Equal(new Uri("http://localhost:8300/v1"), endpoint.Uri);
             Assert.Same(clone["customer-api"], endpoint.ServiceDescription);
 
-            var production = MivolinServiceMap.ProductionCustomerApp["customer-api"];
+            var production = MivolinServiceMap.TestProductionCustomerApp["customer-api"];
 
-            Assert.Equal("customer-api.service.example", production.Address);
+            Assert.Equal("test-customer-api.service.example", production.Address);
             Assert.Equal(ServiceEndpointProtocol.Https, production.Endpoints.Default.Protocol);
             Assert.Equal(0, production.Endpoints.Default.Port);
         }

@@ -62,7 +62,7 @@ namespace CustomerApp.Views
                                                                                   Device.RuntimePlatform,
                                                                                   App.CustomerInfo?.User?.Id,
                                                                                   _retryPolicy: App.LinearRetryPolicy);
-                        // Any status other than Good, or a failed response, leaves success false
+                        // Any status other than Ok, or a failed response, leaves success false
                         // and polling continues.
                         if(response.IsSuccess)
                         {

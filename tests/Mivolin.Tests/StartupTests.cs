@@ -1,0 +1,38 @@
+using Mivolin.App;
+using CustomerApi;
+
+using Xunit;
+
+namespace Mivolin.Tests
+{
+    public class StartupTests
+    {
+        [Fact]
+        public void NewInstallReachesTheIntro()
+        {
+            using (var run = new PhoneRun())
+            {
+                run.Start();
+
+                var screen = run.WaitFor("Welcome to Mivolin");
+                Assert.Contains("(Intro1Page)", screen);
+                Assert.Contains("Label: ●", screen);
+            }
+        }
+
+        [Fact]
+        public void ErrorStatusShowsTheMessageUntilTheServerIsOk()
+        {
+            using (var run = new PhoneRun())
+            {
+                run.State.StatusOverride = new StatusSettings { Status = StatusMessageType.Error, Message = "Down for maintenance" };
+                run.Start();
+
+                Assert.Contains("(ErrorStatusPage)", run.WaitFor("Down for maintenance"));
+
+                run.State.StatusOverride = null;
+                run.WaitFor("Welcome to Mivolin");
+            }
+        }
+    }
+}
