@@ -256,20 +256,6 @@ namespace CustomerApi
             }
         }
 
-        /// <summary>
-        /// Blocks or unblocks a user (unblocking forgets the wrong codes).
-        /// </summary>
-        public void SetBlocked(string phone, bool blocked)
-        {
-            lock (sync)
-            {
-                var user = usersByPhone[NormalizePhone(null, phone)];
-                user.Blocked = blocked;
-                user.WrongCodes = 0;
-                user.Code = null;
-            }
-        }
-
         //---------------------------------------------------------------------
         // Sign-up and sign-in
 

@@ -225,17 +225,6 @@ namespace CustomerApi
             }
         }
 
-        /// <summary>
-        /// Moves an order on (for tests: the stand-in has no drivers or washers).
-        /// </summary>
-        public void SetOrderStatus(string orderId, OrderStatus status)
-        {
-            lock (sync)
-            {
-                orders[orderId].Status = status;
-            }
-        }
-
         private AccountRecord OrderAccount(UserRecord caller, CustomerOrder order)
         {
             if (string.IsNullOrEmpty(order.AccountId))

@@ -126,17 +126,6 @@ namespace CustomerApi
         private int verificationCount;
 
         /// <summary>
-        /// Returns a payment method made at the Stripe stand-in, or null.
-        /// </summary>
-        public PaymentMethodRecord FindPaymentMethod(string id)
-        {
-            lock (sync)
-            {
-                return paymentMethods.TryGetValue(id ?? "", out var method) ? method : null;
-            }
-        }
-
-        /// <summary>
         /// POST /stripe/v1/payment_methods or /stripe/v1/tokens: checks the key and the card, keeps
         /// it and answers its id; a card that fails the checks gets a 402 card_error.
         /// </summary>

@@ -13,6 +13,10 @@ namespace Mivolin.Tests
                 Assert.Contains("Wash & Fold - $29.99", home);
                 Assert.Equal("Lovelace", run.State.FindUser("5551234567").LastName);
 
+                // Home registered the phone's push token for this install, once.
+                var pushToken = Mivolin.App.AppHelper.GetStringValueFromDocument(CustomerApp.App.LocalDb, "pushChannel", "id");
+                Assert.Equal(pushToken, run.State.FindInstallation(CustomerApp.App.UserAgent.InstallId).PushChannel);
+
                 var again = run.Start();
                 Assert.Contains("Wash & Fold - $29.99", run.WaitFor("Select a Service"));
                 Assert.DoesNotContain("Intro1Page", again);
