@@ -18,6 +18,14 @@ namespace PhoneHost
     {
         public static int Main(string[] args)
         {
+            // The phone's data folder (MIVOLIN_PHONE_DATA) is beside the program unless set.
+            if (Environment.GetEnvironmentVariable("MIVOLIN_PHONE_DATA") == null)
+            {
+                var data = Path.Combine(AppContext.BaseDirectory, "phone-data");
+                Directory.CreateDirectory(data);
+                Environment.SetEnvironmentVariable("MIVOLIN_PHONE_DATA", data);
+            }
+
             Phone started;
             try
             {
