@@ -104,11 +104,7 @@ namespace CustomerApi
                         throw new ApiException(409, "An order with this id exists.");
                     }
 
-                    var again = CustomerOrder.CreateFrom(placed.Json);
-
-                    again.OrderStatus = placed.Status;
-
-                    return new PlaceCustomerOrderResult { CustomerOrder = again };
+                    return new PlaceCustomerOrderResult { CustomerOrder = CustomerOrder.CreateFrom(placed.Json) };
                 }
 
                 Grant grant;

@@ -325,7 +325,7 @@ namespace CustomerApi
                 return StripeError(402, "card_error", "incorrect_number", "Your card number is incorrect.");
             }
 
-            if (!Luhn(number))
+            if (!number.IsValidCreditCard())
             {
                 return StripeError(402, "card_error", "card_declined", "Your card was declined.");
             }
@@ -340,7 +340,7 @@ namespace CustomerApi
                 return StripeError(402, "card_error", "expired_card", "Your card has expired.");
             }
 
-            var type = Brand(number);
+            var type = (PaymentCardType)CardNumberToTypeHelper.Convert(number);
 
             if (!cvc.All(char.IsDigit) || cvc.Length != (type == PaymentCardType.Amex ? 4 : 3))
             {
@@ -388,69 +388,6 @@ namespace CustomerApi
             }
 
             return new StripeAnswer { Status = status, Json = new JObject { ["error"] = error }.ToString(Formatting.None) };
-        }
-
-        /// <summary>
-        /// The Luhn check digit test card numbers pass.
-        /// </summary>
-        public static bool Luhn(string digits)
-        {
-            var sum = 0;
-
-            for (var i = 0; i < digits.Length; i++)
-            {
-                var digit = digits[digits.Length - 1 - i] - '0';
-
-                if (i % 2 == 1)
-                {
-                    digit *= 2;
-                    digit = digit > 9 ? digit - 9 : digit;
-                }
-
-                sum += digit;
-            }
-
-            return sum % 10 == 0;
-        }
-
-        /// <summary>
-        /// The card brand from the number's first digits.
-        /// </summary>
-        public static PaymentCardType Brand(string number)
-        {
-            int Prefix(int length) => int.Parse(number.Substring(0, length));
-
-            if (number.StartsWith("4"))
-            {
-                return PaymentCardType.Visa;
-            }
-
-            if ((Prefix(2) >= 51 && Prefix(2) <= 55) || (Prefix(4) >= 2221 && Prefix(4) <= 2720))
-            {
-                return PaymentCardType.Mastercard;
-            }
-
-            if (Prefix(2) == 34 || Prefix(2) == 37)
-            {
-                return PaymentCardType.Amex;
-            }
-
-            if (number.StartsWith("6011") || number.StartsWith("65") || (Prefix(3) >= 644 && Prefix(3) <= 649))
-            {
-                return PaymentCardType.Discover;
-            }
-
-            if (Prefix(2) == 36 || Prefix(2) == 38 || (Prefix(3) >= 300 && Prefix(3) <= 305))
-            {
-                return PaymentCardType.Diners;
-            }
-
-            if (Prefix(2) == 35)
-            {
-                return PaymentCardType.Jcb;
-            }
-
-            return PaymentCardType.Unknown;
         }
     }
 }
