@@ -69,7 +69,7 @@ namespace PhoneHost
     {
         public Task<string> GetToken()
         {
-            var path = Path.Combine(Environment.GetEnvironmentVariable("MIVOLIN_PHONE_DATA") ?? Directory.GetCurrentDirectory(), "push-token.txt");
+            var path = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "push-token.txt");
 
             if (!File.Exists(path))
             {

@@ -213,7 +213,7 @@ namespace PhoneHost
     /// <summary>The app's own storage (image cache): a folder in the phone's data folder.</summary>
     internal sealed class PhoneStorage : IIsolatedStorageFile
     {
-        private static string Root => Path.Combine(Environment.GetEnvironmentVariable("MIVOLIN_PHONE_DATA") ?? Directory.GetCurrentDirectory(), "storage");
+        private static string Root => Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "storage");
 
         private static string Full(string path) => Path.Combine(Root, path);
 
