@@ -102,10 +102,12 @@ namespace CustomerApp
             // The local database is opened before the first page so startup pages can use it.
             MainPage = new NavigationPage(new StartupPage());
 
-            // The style dictionaries are merged directly, so that a key of theirs is found by the
-            // resource indexer as well as by StaticResource.
-            Resources.MergedDictionaries.Add(MainStyles.SharedInstance);
-            Resources.MergedDictionaries.Add(ControlStyles.SharedInstance);
+            // The shared style dictionaries are merged directly, so that a key of theirs is found
+            // by the resource indexer as well as by StaticResource.
+            foreach (var styles in AppResources.SharedInstance.MergedDictionaries)
+            {
+                Resources.MergedDictionaries.Add(styles);
+            }
         }
 
         protected override void OnSleep()
