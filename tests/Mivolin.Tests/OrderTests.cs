@@ -1,3 +1,6 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+
 using Xunit;
 
 namespace Mivolin.Tests
@@ -14,6 +17,12 @@ namespace Mivolin.Tests
             run.TypeAfter("Security Code", "123");
             run.TypeAfter("Zip Code", "98101");
             return run.Run("tap addCardButton");
+        }
+
+        /// <summary>The first dollar amount on the screen from the text on.</summary>
+        private static decimal Dollars(string screen, string text)
+        {
+            return decimal.Parse(Regex.Match(screen.Substring(screen.IndexOf(text)), @"\$([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
         }
 
         [Fact]
@@ -63,7 +72,9 @@ namespace Mivolin.Tests
 
                 run.Run("type promoCode SPRING10");
                 run.Run("tap applyDiscount");
-                Assert.Contains("1 Discount:", run.WaitFor("[total] Label: $28.79"));
+                var discounted = run.WaitFor("[total] Label: $28.79");
+                Assert.Contains("1 Discount:", discounted);
+                Assert.Contains("Label: Total before tax", discounted);
 
                 run.Run("tap placeOrder");
                 run.WaitFor("Your order has been placed!");
@@ -74,6 +85,7 @@ namespace Mivolin.Tests
                 run.Tap("View Receipt");
                 var receipt = run.WaitFor("Order Total:");
                 Assert.Contains("Page: MV1001", receipt);
+                Assert.Equal(Dollars(discounted, "[total]") + Dollars(discounted, "[tax]"), Dollars(receipt, "Order Total:"));
                 Assert.Contains("1500 Pike Place", receipt);
                 Assert.Contains("staticmaps/image?center=1500 Pike Place", receipt);
             }
