@@ -131,8 +131,8 @@ namespace CustomerApi
         /// <summary>Friends who placed an order with this account's code.</summary>
         public int ReferralCount { get; set; }
 
-        /// <summary>Reward codes earned by referrals and not used yet.</summary>
-        public List<string> Rewards { get; } = new List<string>();
+        /// <summary>Reward codes earned by referrals and not used yet, with what each gives.</summary>
+        public Dictionary<string, DiscountData> Rewards { get; } = new Dictionary<string, DiscountData>();
 
         /// <summary>Discounts used, oldest first.</summary>
         public List<ConsumerDiscountHistory> History { get; } = new List<ConsumerDiscountHistory>();
@@ -839,7 +839,7 @@ namespace CustomerApi
             {
                 var code = prefix + new string(Enumerable.Range(0, 5).Select(_ => Alphabet[RandomNumberGenerator.GetInt32(Alphabet.Length)]).ToArray());
 
-                if (!accounts.Values.Any(a => a.ReferralCode == code || a.Rewards.Contains(code)) &&
+                if (!accounts.Values.Any(a => a.ReferralCode == code || a.Rewards.ContainsKey(code)) &&
                     !Discounts.Codes.Any(d => string.Equals(d.Code, code, StringComparison.OrdinalIgnoreCase)))
                 {
                     return code;
@@ -889,7 +889,7 @@ namespace CustomerApi
 
             foreach (var reward in account.Rewards)
             {
-                available.Add(BuildDiscountCode(reward, Discounts.Referral, account.History.Count(h => h.Id == reward)));
+                available.Add(BuildDiscountCode(reward.Key, reward.Value, account.History.Count(h => h.Id == reward.Key)));
             }
 
             return new CustomerConsumerAccount

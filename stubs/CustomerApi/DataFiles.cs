@@ -285,8 +285,11 @@ namespace CustomerApi
         /// <summary>The code offered to every new account.</summary>
         public string WelcomeCode { get; set; }
 
-        /// <summary>What a referral code gives the friend, and what the referrer earns.</summary>
+        /// <summary>What a referral code gives the friend, and what the referrer earns for each friend after the first.</summary>
         public DiscountData Referral { get; set; }
+
+        /// <summary>What the referrer earns for their first friend.</summary>
+        public DiscountData FirstReferralReward { get; set; }
     }
 
     /// <summary>

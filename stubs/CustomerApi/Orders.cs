@@ -402,9 +402,9 @@ namespace CustomerApi
                     grant = new Grant { Code = data.Code, Kind = data.NewCustomers ? DiscountKind.NewCustomer : DiscountKind.Code, Data = data };
                 }
             }
-            else if (account.Rewards.Contains(code))
+            else if (account.Rewards.TryGetValue(code, out var reward))
             {
-                grant = new Grant { Code = code, Kind = DiscountKind.Reward, Data = Discounts.Referral };
+                grant = new Grant { Code = code, Kind = DiscountKind.Reward, Data = reward };
             }
             else
             {
@@ -430,7 +430,7 @@ namespace CustomerApi
 
         /// <summary>
         /// Records a used discount; a referral makes the referrer's count go up and earns them a
-        /// reward code.
+        /// reward code: the first referral reward for their first friend, the referral discount after.
         /// </summary>
         private void Consume(AccountRecord account, Grant grant, DateTime now)
         {
@@ -461,7 +461,7 @@ namespace CustomerApi
             {
                 account.ReferredBy = grant.Referrer.Id;
                 grant.Referrer.ReferralCount++;
-                grant.Referrer.Rewards.Add(NewUniqueCode("REF"));
+                grant.Referrer.Rewards.Add(NewUniqueCode("REF"), grant.Referrer.ReferralCount == 1 ? Discounts.FirstReferralReward : Discounts.Referral);
             }
         }
 
