@@ -27,6 +27,7 @@ namespace PhoneHost
         private readonly List<string> _notes = new List<string>();
         private List<Page> _shown = new List<Page>();
         private bool _disposed;
+        private volatile bool _commandRunning;
 
         /// <summary>The running app.</summary>
         public Application App { get; private set; }
@@ -36,6 +37,9 @@ namespace PhoneHost
 
         /// <summary>Closes the top popup; true if one was closed.</summary>
         public Func<bool> CloseOverlay { get; set; }
+
+        /// <summary>Told of the screen, as Show gives it, when the app changes the page shown while no command runs.</summary>
+        public Action<string> PageChanged { get; set; }
 
         /// <summary>Longest wait for the app to settle after a command.</summary>
         public TimeSpan SettleTimeout { get; set; } = TimeSpan.FromSeconds(5);
@@ -115,12 +119,20 @@ namespace PhoneHost
                 Dispose();
                 return "(the phone is off)";
             }
-            if (command.Length > 0)
+            _commandRunning = true;
+            try
             {
-                _ui.Invoke(() => Execute(command));
+                if (command.Length > 0)
+                {
+                    _ui.Invoke(() => Execute(command));
+                }
+                Settle();
+                return Screen(true);
             }
-            Settle();
-            return Screen(true);
+            finally
+            {
+                _commandRunning = false;
+            }
         }
 
         /// <summary>Shows the screen until it contains the text; throws TimeoutException with the last screen otherwise.</summary>
@@ -292,6 +304,7 @@ namespace PhoneHost
         /// <summary>
         /// Runs when the UI thread has emptied its queue: pages that left the screen disappear and the
         /// ones on it are platform-enabled (pending alerts go out) and appear, as a phone's renderer does.
+        /// A change that no command made is told to PageChanged.
         /// </summary>
         private void SyncPages()
         {
@@ -308,11 +321,16 @@ namespace PhoneHost
                     _shown[i].SendDisappearing();
                 }
             }
+            bool changed = !chain.SequenceEqual(_shown);
             _shown = chain;
             foreach (Page page in chain)
             {
                 page.IsPlatformEnabled = true;
                 page.SendAppearing();
+            }
+            if (changed && !_commandRunning)
+            {
+                PageChanged?.Invoke(Screen(false));
             }
         }
     }

@@ -38,6 +38,8 @@ namespace PhoneHost
             }
             using (Phone phone = started)
             {
+                // A page the app opens by itself (a status page that moves on, say) is shown as it opens.
+                phone.PageChanged = Console.WriteLine;
                 Console.WriteLine(phone.Show());
                 Repl(phone, Console.In, Console.Out, Console.IsInputRedirected);
             }

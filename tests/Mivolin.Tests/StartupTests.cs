@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading;
+
 using Mivolin.App;
 using CustomerApi;
 
@@ -30,8 +35,11 @@ namespace Mivolin.Tests
 
                 Assert.Contains("(ErrorStatusPage)", run.WaitFor("Down for maintenance"));
 
+                var printed = new ConcurrentQueue<string>();
+                run.Phone.PageChanged = printed.Enqueue;
                 run.State.StatusOverride = null;
-                run.WaitFor("Welcome to Mivolin");
+
+                Assert.True(SpinWait.SpinUntil(() => printed.Any(screen => screen.Contains("(Intro1Page)")), TimeSpan.FromSeconds(20)));
             }
         }
     }
