@@ -72,23 +72,23 @@ namespace CustomerApp.Helpers
 
             if (width.HasValue)
             {
-                // Only the bare value is appended, with no parameter name, so position in the
-                // query matters.
-                uri.Query = AppendToQuery(width.ToString(), uri.Query);
+                // Each value is appended with its parameter name, so position in the query
+                // does not matter.
+                uri.Query = AppendToQuery($"width={width}", uri.Query);
             }
 
             if (height.HasValue)
             {
-                uri.Query = AppendToQuery(height.ToString(), uri.Query);
+                uri.Query = AppendToQuery($"height={height}", uri.Query);
             }
 
             if (quality.HasValue)
             {
-                uri.Query = AppendToQuery(quality.ToString(), uri.Query);
+                uri.Query = AppendToQuery($"quality={quality}", uri.Query);
             }
 
             // The format is always appended last, even when no size or quality is given.
-            uri.Query = AppendToQuery(format.ToString(), uri.Query);
+            uri.Query = AppendToQuery($"format={format}", uri.Query);
 
             return uri.Uri.ToString();
         }
