@@ -35,9 +35,9 @@ namespace CustomerApp.Helpers
                 }
             }
 
-            // With a single delivery slot it is selected automatically, judged on the full list
-            // rather than on the matching ones.
-            if (deliveryTimeWindows.Count() == 1)
+            // With a single delivery slot it is selected automatically, provided it is also a
+            // matching one.
+            if (deliveryTimeWindows.Count() == 1 && matchingDeliveryWindows.Count == 1)
             {
                 deliveryTimeWindows.FirstOrDefault().IsSelected = true;
             }
@@ -68,8 +68,8 @@ namespace CustomerApp.Helpers
                 }
             }
 
-            // A lone pickup slot is selected automatically, even when it was just filtered out.
-            if (pickupTimeWindows.Count() == 1)
+            // A lone pickup slot is selected automatically, provided it is still available.
+            if (pickupTimeWindows.Count() == 1 && availablePickupWindows.Count == 1)
             {
                 pickupTimeWindows.FirstOrDefault().IsSelected = true;
             }
