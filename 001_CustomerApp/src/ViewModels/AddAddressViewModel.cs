@@ -193,12 +193,16 @@ namespace CustomerApp.ViewModels
 
         string productId;
 
+        // Incremented on every query change so that only the newest lookup may publish matches.
+        int queryVersion;
+
         /// <summary>
         /// Empty or whitespace input clears matches at once; other input starts a background lookup
         /// and shows the list before results arrive.
         /// </summary>
         public void PickupLocationQueryChanged(string value)
         {
+            var version = ++queryVersion;
             if (string.IsNullOrWhiteSpace(value))
             {
                 PickupPlaceMatches = new List<Mivolin.App.PlaceMatch>();
@@ -206,13 +210,26 @@ namespace CustomerApp.ViewModels
             }
             else
             {
-                // The lookup is not awaited, so its result lands whenever it completes, and a
-                // slower earlier query can overwrite the matches of a later one.
-                System.Threading.Tasks.Task.Run(async () =>
-                {
-                    PickupPlaceMatches = await App.CustomerApiClient.Maps.GetPlacesAutocompleteAsync(value, App.Latitude, App.Longitude);
-                });
+                // The lookup is not awaited; its result is applied only if no newer query has
+                // arrived in the meantime.
+                LoadPickupPlaceMatches(value, version);
                 ShowPickupPlaceMatches = true;
+            }
+        }
+
+        private async void LoadPickupPlaceMatches(string value, int version)
+        {
+            try
+            {
+                var matches = await App.CustomerApiClient.Maps.GetPlacesAutocompleteAsync(value, App.Latitude, App.Longitude);
+                if (version == queryVersion)
+                {
+                    PickupPlaceMatches = matches;
+                }
+            }
+            catch (Exception ex)
+            {
+                Mivolin.App.AppHelper.LogExceptionAsync(ex);
             }
         }
 
