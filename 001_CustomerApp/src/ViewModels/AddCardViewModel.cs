@@ -94,10 +94,10 @@ namespace CustomerApp.ViewModels
 
                         var result = await App.CustomerApiClient.Payments.GetPaymentMethodVerificationResultAsync(paymentMethodId, _retryPolicy: App.LinearRetryPolicy);
 
-                        // Fails only when there is a workflow error and the status is not
-                        // succeeded; a succeeded status is accepted even with an error present.
-                        if (result.WorkflowError != null && result.Status != StripeIntentStatus.Succeeded.ToMemberString())
-                            throw new Exception(result.WorkflowError.Description);
+                        // Fails whenever the status is not succeeded; a succeeded status is
+                        // accepted even with an error present.
+                        if (result.Status != StripeIntentStatus.Succeeded.ToMemberString())
+                            throw new Exception(result.WorkflowError?.Description);
 
                         // Local state changes only after verification passes, so a rejected card
                         // leaves the account and stored cards as they were.
