@@ -18,15 +18,10 @@ namespace CustomerApp.ViewModels
         }
         
         /// <summary>
-        /// Blocks the constructor until the load finishes, so the Shell query property cannot be
-        /// set yet and orderid is still null when the order is requested.
+        /// The order is loaded once Shell sets the OrderId query property.
         /// </summary>
         public OrderConfirmViewModel()
         {
-            System.Threading.Tasks.Task.Run(async () =>
-            {
-                await SetModelsAsync();
-            }).Wait();
         }
         
         private string imageUrl;
@@ -47,6 +42,7 @@ namespace CustomerApp.ViewModels
             set
             {
                 orderid = (Uri.UnescapeDataString(value));
+                _ = SetModelsAsync();
             }
         }
         
