@@ -383,6 +383,7 @@ namespace CustomerApp.ViewModels
             {
                 isValidOrder = value;
                 OnPropertyChanged(nameof(IsValidOrder));
+                (CheckoutCommand as Command)?.ChangeCanExecute();
             }
         }
 
@@ -717,10 +718,10 @@ namespace CustomerApp.ViewModels
 
             });
 
-            // This guard allows subtracting down to zero.
+            // This guard allows subtracting down to one.
             SubtractProductCommand = new Command(() =>
             {
-                if (NumberOfProducts > 0 && NumberOfProducts <= Product.MaxQty)
+                if (NumberOfProducts > 1 && NumberOfProducts <= Product.MaxQty)
                 {
                     NumberOfProducts--;
                     SetPickupDate(false);
