@@ -249,8 +249,8 @@ namespace CustomerApp.ViewModels
             ApplyDiscountButtonEnabled = true;
             PromoCodeText = "";
 
-            // HasDiscount reflects only App.AppliedDiscount at construction; applying a promo code
-            // later does not change it.
+            // HasDiscount starts from App.AppliedDiscount; applying a valid promo code later sets
+            // it.
             if (App.AppliedDiscount != null)
             {
                 HasDiscount = true;
@@ -284,12 +284,16 @@ namespace CustomerApp.ViewModels
             DiscountedPrice = GetDiscountedPrice(Order.Total);
             SpecialWashInstructions = new ObservableCollection<string>();
 
-            // Assumes at least one product that is neither Discount nor duffel and that every
-            // instruction has a selected option; otherwise FirstOrDefault returns null and the
-            // constructor throws.
+            // Assumes at least one product that is neither Discount nor duffel; otherwise
+            // FirstOrDefault returns null and the constructor throws. An instruction with no
+            // selected option is skipped.
             foreach (var instruction in OrderProducts.Where(p => p.Name != "Discount" && p.ProductId != "standard-duffel").FirstOrDefault().SpecialInstructions)
             {
                 var specialInstruction = (instruction.Options.Where(o => o.IsSelected == true)).FirstOrDefault();
+                if (specialInstruction == null)
+                {
+                    continue;
+                }
                 // Each line reads "option instruction", e.g. a selected "Cold" on "Wash" gives
                 // "Cold wash".
                 SpecialWashInstructions.Add(specialInstruction.Name + " " + instruction.Name.ToLower());
@@ -336,6 +340,7 @@ namespace CustomerApp.ViewModels
                 // an unknown code still returns normally and is logged as a failure.
                 if (Order.OrderProducts.Where(d => d.Name == "Discount").Count() > 0)
                 {
+                    HasDiscount = true;
                     await AppHelper.LogEventAsync("successAddedDiscount", $"discount={Order.DiscountCode}");
                 }
                 else
@@ -343,7 +348,7 @@ namespace CustomerApp.ViewModels
                     await AppHelper.LogEventAsync("failAddedDiscount", $"discount={PromoCodeText}");
                 }
 
-                // DiscountedPrice is updated only when HasDiscount was set at construction.
+                // DiscountedPrice is updated only when the order has a discount.
                 if (HasDiscount)
                 {
                     DiscountedPrice = new CustomerPrice { Amount = Order.Total.Amount, Currency = Order.Total.Currency, Symbol = Order.Total.Symbol };
