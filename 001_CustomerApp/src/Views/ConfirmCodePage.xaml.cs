@@ -20,6 +20,7 @@ namespace CustomerApp.Views
     public partial class ConfirmCodePage : ContentPage
     {
         private System.Timers.Timer timer;
+        private bool isVerifying;
 
         public ConfirmCodePage()
         {
@@ -70,6 +71,11 @@ namespace CustomerApp.Views
         /// </summary>
         private async void OnButtonClicked(object sender, EventArgs args)
         {
+            if (isVerifying)
+            {
+                return;
+            }
+            isVerifying = true;
             try
             {
                 resendButton.IsEnabled = false;
@@ -229,6 +235,7 @@ namespace CustomerApp.Views
                 // Runs on every path, including the early returns and the navigation away, so the
                 // resend link is always re-enabled.
                 resendButton.IsEnabled = true;
+                isVerifying = false;
             }
             
         }
