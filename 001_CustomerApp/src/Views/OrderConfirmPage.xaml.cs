@@ -29,8 +29,8 @@ namespace CustomerApp.Views
                 // id itself is not used to load the order, which always comes from
                 // App.CurrentOrder.
                 orderid = Uri.UnescapeDataString(value);
-                // Blocks the setter until the map URL and binding context are set.
-                Task.Run(async () => { await SetBindingContext(); }).Wait();
+                // Starts setting the map URL and binding context without blocking the setter.
+                _ = SetBindingContext();
             }
         }
         private Mivolin.App.CustomerOrder order { get; set; }
