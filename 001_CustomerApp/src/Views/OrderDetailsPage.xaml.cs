@@ -102,6 +102,8 @@ namespace CustomerApp.Views
             orderDetailsViewModel.MaxPickupDate = DateTime.Today.AddDays(30);
             // This replaces the value set two lines up with the cutoff-adjusted earliest date.
             orderDetailsViewModel.PickupDate = orderDetailsViewModel.MinPickupDate;
+            pickupCalendar.MaxDate = orderDetailsViewModel.MaxPickupDate;
+            pickupCalendar.MinDate = orderDetailsViewModel.MinPickupDate;
             // The delivery date depends on the pickup date, so it is computed after that date is
             // set.
             orderDetailsViewModel.DeliveryDate = orderDetailsViewModel.GetDeliveryDate();
