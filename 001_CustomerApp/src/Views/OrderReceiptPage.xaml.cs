@@ -41,12 +41,12 @@ namespace CustomerApp.Views
                 // The query value arrives URL-escaped and is unescaped before it is used as the
                 // order id.
                 orderid = Uri.UnescapeDataString(value);
-                // The setter blocks until loading ends. SetBindingContext catches its own
-                // exceptions, so this wait does not rethrow load failures.
-                Task.Run(async () =>
+                // Loading runs on the UI thread without blocking the setter. SetBindingContext
+                // catches its own exceptions, so load failures are not rethrown here.
+                Device.BeginInvokeOnMainThread(async () =>
                 {
                     await SetBindingContext();
-                }).Wait();
+                });
             }
         }
         Order order { get; set; }
@@ -156,12 +156,14 @@ namespace CustomerApp.Views
                 ImageUrl = imageSource;
 
                 SpecialWashInstructions = new ObservableCollection<string>();
+                if (OrderProduct != null)
                 foreach (SpecialInstruction si in OrderProduct.SpecialInstructions)
                 {
                     // Only the first selected option of each instruction is shown, for example
                     // "Cold water".
                     SpecialInstructionOption option = si.Options.Where(o => o.IsSelected).FirstOrDefault();
-                    SpecialWashInstructions.Add(option.Name + " " + si.Name.ToLower());
+                    if (option != null)
+                        SpecialWashInstructions.Add(option.Name + " " + si.Name.ToLower());
                 }
                 // Each instruction row is given 22 units of height, so three instructions give 66.
                 WashInstructionsHeight = (SpecialWashInstructions.Count() * 22);
