@@ -44,6 +44,8 @@ namespace CustomerApp.Views
         void cardListView_ItemTapped(object sender, Xamarin.Forms.SelectionChangedEventArgs e)
         {
             var selectedCard = e.CurrentSelection.FirstOrDefault() as AbridgedPaymentCard;
+            if (selectedCard == null)
+                return;
 
             CardStorageHelper.SaveCard(selectedCard);
             
