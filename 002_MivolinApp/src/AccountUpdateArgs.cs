@@ -631,12 +631,12 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also disposes the StreamWriter and with it the caller's
-            // stream. This differs from the reads, which leave the stream open. The output is
-            // compact text.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // The JsonTextWriter is flushed and does not close its output, so the caller's stream
+            // stays open, as it does for the reads. The output is compact text.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 __O.WriteTo(jsonWriter);
+                jsonWriter.Flush();
             }
         }
 
