@@ -84,9 +84,9 @@ namespace Mivolin.App
             [GeneratedMethod(DefinedAs = "GetCommissionByIdAsync", Returns = typeof(Commission), RouteTemplate = "commissions/{id}", HttpMethod = "GET")]
             public async Task<Commission> GetCommissionByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
-                // Uri.EscapeUriString throws on a null id. It leaves '/', '?' and '#' unescaped,
-                // so such characters in an id change the path that is requested.
-                await SyncContext.ClearAsync;return Commission.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/commissions/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                // Uri.EscapeDataString throws on a null id. It escapes '/', '?' and '#',
+                // so the id stays a single path segment.
+                await SyncContext.ClearAsync;return Commission.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/commissions/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -97,7 +97,7 @@ namespace Mivolin.App
             {
                 // Same route as the typed lookup. The raw response lets callers tell a missing
                 // item apart from other errors by status code.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/commissions/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/commissions/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
