@@ -111,27 +111,27 @@ namespace Mivolin.App
             this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
             // Every controller client shares the one JsonClient, so its headers, base address,
-            // timeout and disposal apply to all of them. Each one here is handed null rather than
+            // timeout and disposal apply to all of them. Each one here is handed
             // this.retryPolicy.
-            Commissions          = new __Commissions(client, null);
-            Orders               = new __Orders(client, null);
-            BelnorelOrders        = new __BelnorelOrders(client, null);
-            Users                = new __Users(client, null);
-            Washers              = new __Washers(client, null);
-            Operators            = new __Operators(client, null);
-            Catalog              = new __Catalog(client, null);
-            Images               = new __Images(client, null);
-            Sessions             = new __Sessions(client, null);
-            Postmates            = new __Postmates(client, null);
-            Issues               = new __Issues(client, null);
-            AbridgedPaymentCards = new __AbridgedPaymentCards(client, null);
-            Accounts             = new __Accounts(client, null);
-            Discounts            = new __Discounts(client, null);
-            Colors               = new __Colors(client, null);
-            Bags                 = new __Bags(client, null);
-            CustomerService      = new __CustomerService(client, null);
-            Settings             = new __Settings(client, null);
-            ShipRoom             = new __ShipRoom(client, null);
+            Commissions          = new __Commissions(client, this.retryPolicy);
+            Orders               = new __Orders(client, this.retryPolicy);
+            BelnorelOrders        = new __BelnorelOrders(client, this.retryPolicy);
+            Users                = new __Users(client, this.retryPolicy);
+            Washers              = new __Washers(client, this.retryPolicy);
+            Operators            = new __Operators(client, this.retryPolicy);
+            Catalog              = new __Catalog(client, this.retryPolicy);
+            Images               = new __Images(client, this.retryPolicy);
+            Sessions             = new __Sessions(client, this.retryPolicy);
+            Postmates            = new __Postmates(client, this.retryPolicy);
+            Issues               = new __Issues(client, this.retryPolicy);
+            AbridgedPaymentCards = new __AbridgedPaymentCards(client, this.retryPolicy);
+            Accounts             = new __Accounts(client, this.retryPolicy);
+            Discounts            = new __Discounts(client, this.retryPolicy);
+            Colors               = new __Colors(client, this.retryPolicy);
+            Bags                 = new __Bags(client, this.retryPolicy);
+            CustomerService      = new __CustomerService(client, this.retryPolicy);
+            Settings             = new __Settings(client, this.retryPolicy);
+            ShipRoom             = new __ShipRoom(client, this.retryPolicy);
         }
 
         /// <summary>
