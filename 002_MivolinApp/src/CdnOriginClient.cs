@@ -44,9 +44,9 @@ namespace Mivolin.App
             // returns null.
             this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
-            // This controller object is given no policy, unlike the one built by the HttpClient
+            // This controller object keeps this policy, like the one built by the HttpClient
             // constructor.
-            this.Images = new __Images(client, null);
+            this.Images = new __Images(client, this.retryPolicy);
         }
 
         /// <summary>
