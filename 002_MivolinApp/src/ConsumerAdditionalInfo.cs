@@ -747,9 +747,10 @@ namespace Mivolin.App
             // unknown keys.
             __Save();
 
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 this.__O.WriteTo(jsonWriter);
+                jsonWriter.Flush();
             }
         }
 
