@@ -1397,7 +1397,7 @@ namespace Mivolin.App
 
             // The writer is disposed at the end of the block, which flushes the JSON into the
             // stream.
-            using (var jsonStream = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonStream = new JsonTextWriter(new StreamWriter(stream, new UTF8Encoding(false), 8192, leaveOpen: true)))
             {
                 __O.WriteTo(jsonStream);
             }
