@@ -667,7 +667,7 @@ namespace Mivolin.App
         {
             __Save();
 
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, new UTF8Encoding(false), 1024, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }
