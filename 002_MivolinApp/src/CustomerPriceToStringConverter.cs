@@ -12,10 +12,10 @@ namespace Mivolin.App
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // The value must be a CustomerPrice; any other input, including null, throws on the
-            // next line.
+            // The value must be a CustomerPrice; any other input, including null, gives empty
+            // text.
             CustomerPrice val = value as CustomerPrice;
-            return val.Amount.ToString("C", CultureInfo.CreateSpecificCulture("en-US"));
+            return val == null ? string.Empty : val.Amount.ToString("C", CultureInfo.CreateSpecificCulture("en-US"));
         }
         
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
