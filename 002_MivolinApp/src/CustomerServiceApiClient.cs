@@ -43,9 +43,9 @@ namespace Mivolin.App
             this.client      = new JsonClient(handler, disposeHandler);
             this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
-            // The Support object gets no policy here, so its calls use only the policy passed to
-            // each call.
-            this.Support = new __Support(client, null);
+            // The Support object keeps this policy; a policy passed to a call still takes
+            // precedence over it.
+            this.Support = new __Support(client, this.retryPolicy);
         }
 
         /// <summary>
