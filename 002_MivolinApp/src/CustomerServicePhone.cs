@@ -833,10 +833,11 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JSON writer also disposes the StreamWriter and the target stream.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // The JSON writer is flushed but leaves the StreamWriter and the target stream open.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 __O.WriteTo(jsonWriter);
+                jsonWriter.Flush();
             }
         }
 
