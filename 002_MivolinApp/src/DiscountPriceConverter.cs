@@ -27,7 +27,11 @@ namespace Mivolin.App
                 string stringValue = val as string;
                 if (stringValue != null) 
                 {
-                    discount = System.Convert.ToDecimal(stringValue);
+                    decimal d;
+                    if (decimal.TryParse(stringValue, NumberStyles.Number, CultureInfo.InvariantCulture, out d))
+                    {
+                        discount = d;
+                    }
                 }
                 else if (val is decimal)
                 {
