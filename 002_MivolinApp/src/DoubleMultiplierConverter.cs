@@ -12,9 +12,9 @@ namespace Mivolin.App
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            string stringValue = value.ToString();
+            string stringValue = value?.ToString();
             double multiplier;
-            if (!double.TryParse(parameter as string, out multiplier))
+            if (!double.TryParse(parameter as string, NumberStyles.Float, CultureInfo.InvariantCulture, out multiplier))
             {
                 multiplier = 1.0;
             }
@@ -27,13 +27,15 @@ namespace Mivolin.App
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             double multiplier;
-            if (!double.TryParse(parameter as string, out multiplier))
+            if (!double.TryParse(parameter as string, NumberStyles.Float, CultureInfo.InvariantCulture, out multiplier))
             {
                 multiplier = 1.0;
             }
 
-            // ConvertBack needs a boxed int and throws on other types.
-            return (int)value / multiplier;
+            // A value that cannot be parsed becomes 0.
+            double number;
+            double.TryParse(value?.ToString(), out number);
+            return number / multiplier;
         }
     }
 }
