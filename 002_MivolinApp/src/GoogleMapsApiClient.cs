@@ -996,7 +996,16 @@ namespace Mivolin.App
         public IRetryPolicy RetryPolicy
         {
             get => retryPolicy;
-            set => retryPolicy = value ?? NoRetryPolicy.Instance;
+            set
+            {
+                retryPolicy = value ?? NoRetryPolicy.Instance;
+
+                Maps       = new __Maps(client, retryPolicy);
+                Places     = new __Places(client, retryPolicy);
+                TimeZones  = new __TimeZones(client, retryPolicy);
+                Geocoding  = new __Geocoding(client, retryPolicy);
+                Directions = new __Directions(client, retryPolicy);
+            }
         }
 
         /// <summary>
