@@ -471,9 +471,10 @@ namespace Mivolin.App
         public virtual void WriteJsonTo(Stream stream)
         {
             this.__Save();
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 this.__O.WriteTo(jsonWriter);
+                jsonWriter.Flush();
             }
         }
 
