@@ -50,8 +50,8 @@ namespace Mivolin.App
             // never returns null.
             this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
-            Labels = new __Labels(client, retryPolicy:null);
-            Cards = new __Cards(client, retryPolicy:null);
+            Labels = new __Labels(client, this.retryPolicy);
+            Cards = new __Cards(client, this.retryPolicy);
         }
 
         /// <summary>
