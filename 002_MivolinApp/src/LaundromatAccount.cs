@@ -808,7 +808,7 @@ namespace Mivolin.App
         public virtual void WriteJsonTo(Stream stream)
         {
             this.__Save();
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, new UTF8Encoding(false), 8192, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }
