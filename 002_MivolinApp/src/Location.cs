@@ -770,10 +770,11 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer also disposes the StreamWriter wrapping the given stream.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // The writer is flushed before disposal, and disposing it leaves the given stream open.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 __O.WriteTo(jsonWriter);
+                jsonWriter.Flush();
             }
         }
 
