@@ -60,15 +60,15 @@ namespace Mivolin.App
 
 			// Every section client shares this one JsonClient. Timeout, BaseAddress and
 			// DefaultRequestHeaders set on the outer client therefore apply to all of them.
-			AbridgedPaymentCards = new __AbridgedPaymentCards(client, null);
-			Commissions = new __Commissions(client, null);
-			Accounts = new __Accounts(client, null);
-			Postmates = new __Postmates(client, null);
-			Payments = new __Payments(client, null);
-			Sessions = new __Sessions(client, null);
-			Users = new __Users(client, null);
-			Orders = new __Orders(client, null);
-			Location = new __Location(client, null);
+			AbridgedPaymentCards = new __AbridgedPaymentCards(client, this.retryPolicy);
+			Commissions = new __Commissions(client, this.retryPolicy);
+			Accounts = new __Accounts(client, this.retryPolicy);
+			Postmates = new __Postmates(client, this.retryPolicy);
+			Payments = new __Payments(client, this.retryPolicy);
+			Sessions = new __Sessions(client, this.retryPolicy);
+			Users = new __Users(client, this.retryPolicy);
+			Orders = new __Orders(client, this.retryPolicy);
+			Location = new __Location(client, this.retryPolicy);
 
 		
 		}
