@@ -1078,9 +1078,10 @@ namespace Mivolin.App
             __Save();
 
             // The writer uses StreamWriter's default UTF-8 encoding.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            using (var writer = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 __O.WriteTo(writer);
+                writer.Flush();
             }
         }
 
