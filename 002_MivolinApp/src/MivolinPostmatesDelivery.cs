@@ -759,9 +759,10 @@ namespace Mivolin.App
             // property values.
             __Save();
 
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 __O.WriteTo(jsonWriter);
+                jsonWriter.Flush();
             }
         }
     
