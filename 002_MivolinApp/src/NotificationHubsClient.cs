@@ -48,7 +48,7 @@ namespace Mivolin.App
             this.client      = new JsonClient(handler, disposeHandler);
             this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
-            this.Notifications = new __Notifications(client, null);
+            this.Notifications = new __Notifications(client, retryPolicy);
         }
 
         /// <inheritdoc/>
