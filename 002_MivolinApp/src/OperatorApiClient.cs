@@ -58,22 +58,22 @@ namespace Mivolin.App {
 			// this object.
 			this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
-			// The sub-clients here are given null rather than this.retryPolicy. A call that passes
-			// no _retryPolicy of its own therefore hands null to JsonClient.
-			Users = new __Users(client, null);
-			Admin = new __Admin(client, null);
-			Postmates = new __Postmates(client, null);
-			Orders = new __Orders(client, null);
-			Issues = new __Issues(client, null);
-			Washers = new __Washers(client, null);
-			Operators = new __Operators(client, null);
-			Catalog = new __Catalog(client, null);
-			Payments = new __Payments(client, null);
-			Accounts = new __Accounts(client, null);
-			Colors = new __Colors(client, null);
-			Auth = new __Auth(client, null);
-			Stats = new __Stats(client, null);
-			Status = new __Status(client, null);
+			// The sub-clients here are given this.retryPolicy. A call that passes no _retryPolicy
+			// of its own therefore uses the policy configured on this object.
+			Users = new __Users(client, this.retryPolicy);
+			Admin = new __Admin(client, this.retryPolicy);
+			Postmates = new __Postmates(client, this.retryPolicy);
+			Orders = new __Orders(client, this.retryPolicy);
+			Issues = new __Issues(client, this.retryPolicy);
+			Washers = new __Washers(client, this.retryPolicy);
+			Operators = new __Operators(client, this.retryPolicy);
+			Catalog = new __Catalog(client, this.retryPolicy);
+			Payments = new __Payments(client, this.retryPolicy);
+			Accounts = new __Accounts(client, this.retryPolicy);
+			Colors = new __Colors(client, this.retryPolicy);
+			Auth = new __Auth(client, this.retryPolicy);
+			Stats = new __Stats(client, this.retryPolicy);
+			Status = new __Status(client, this.retryPolicy);
 		}
 
 		[DebuggerStepThrough]
