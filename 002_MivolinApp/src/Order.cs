@@ -1909,11 +1909,12 @@ public class Order : NotifyPropertyChanged, IRoundtripData, IPersistableType<Ord
     public virtual void WriteJsonTo(Stream stream)
     {
         __Save();
-        // Disposing the writer chain here also closes the target stream, unlike the readers in
-        // CreateFrom, which leave their stream open.
-        using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+        // The writer is flushed but not closed, so the target stream stays open like the streams
+        // read by CreateFrom.
+        using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
         {
             __O.WriteTo(jsonWriter);
+            jsonWriter.Flush();
         }
     }
 
