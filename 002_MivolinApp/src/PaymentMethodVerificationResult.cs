@@ -619,11 +619,12 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also disposes the StreamWriter and with it the caller's
-            // stream. Output is compact UTF-8 JSON.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // The JSON is flushed to the caller's stream, which is left open. Output is compact
+            // UTF-8 JSON.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 __O.WriteTo(jsonWriter);
+                jsonWriter.Flush();
             }
         }
 
