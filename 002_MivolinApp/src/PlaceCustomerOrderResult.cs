@@ -567,11 +567,12 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer closes the StreamWriter and the stream with it. The JSON is
+            // The writer is flushed and the stream is left open for the caller. The JSON is
             // written unindented as UTF-8.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            using (var writer = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 __O.WriteTo(writer);
+                writer.Flush();
             }
         }
 
