@@ -713,11 +713,12 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer closes the StreamWriter and, with it, the passed stream. The
+            // The writer is flushed and the passed stream is left open for the caller. The
             // output is unindented UTF-8.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            using (var writer = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 __O.WriteTo(writer);
+                writer.Flush();
             }
         }
 
