@@ -678,10 +678,11 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer flushes the buffered JSON text into the stream.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Flushing the writer pushes the buffered JSON text into the stream, which stays open.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 this.__O.WriteTo(writer);
+                writer.Flush();
             }
         }
 
