@@ -13,6 +13,8 @@ namespace Mivolin.App
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             Price price = value as Price;
+            if (price == null)
+                return string.Empty;
             return string.Format("{0}{1}", price.Symbol, price.Amount);
         }
         
