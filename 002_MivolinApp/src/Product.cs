@@ -1445,9 +1445,10 @@ namespace Mivolin.App
 
             // Unlike the async version, this writes through a JsonTextWriter over a StreamWriter
             // using that writer's default encoding.
-            using (var textWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var textWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 this.__O.WriteTo(textWriter);
+                textWriter.Flush();
             }
         }
 
