@@ -72,10 +72,10 @@ namespace Mivolin.App
 			// All four API groups share this one JsonClient, so base address, timeout and default
 			// headers set on this object apply to every group, and disposing this object disposes
 			// the client they all use.
-			this.Shipments = new __Shipments(client);
-			this.Labels = new __Labels(client);
-			this.Cards = new __Cards(client);
-			this.Colors = new __Colors(client);
+			this.Shipments = new __Shipments(client, this.retryPolicy);
+			this.Labels = new __Labels(client, this.retryPolicy);
+			this.Cards = new __Cards(client, this.retryPolicy);
+			this.Colors = new __Colors(client, this.retryPolicy);
 
 		}
 
