@@ -512,7 +512,7 @@ namespace Mivolin.App
         {
             __Save();
 
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, new UTF8Encoding(false), 1024, leaveOpen: true)))
             {
                 __O.WriteTo(writer);
             }
