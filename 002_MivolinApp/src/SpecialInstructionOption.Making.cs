@@ -599,9 +599,10 @@ namespace Mivolin.App
         {
             __Save();
 
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            using (var writer = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 __O.WriteTo(writer);
+                writer.Flush();
             }
         }
 
