@@ -18,9 +18,9 @@ namespace Mivolin.App
             if (ts.Hours < 12)
             {
                 partOfDay = "AM";
-                // TrimStart removes the leading zero of the hour. Midnight, 00:30, turns into ":30
+                // TrimStart removes the leading zero of the hour. Midnight, 00:30, is shown as "12:30
                 // AM".
-                prettyTime = ts.ToString(@"hh\:mm").TrimStart('0');
+                prettyTime = ts.Hours == 0 ? "12" + ts.ToString(@"\:mm") : ts.ToString(@"hh\:mm").TrimStart('0');
                 prettyTime = prettyTime + " " + partOfDay;
             }
             else
