@@ -455,11 +455,12 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the JsonTextWriter also disposes the StreamWriter, which with Json.NET's
-            // default settings closes the target stream as well.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // The JsonTextWriter is flushed; with CloseOutput off, disposing it leaves the
+            // StreamWriter and the target stream open.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)) { CloseOutput = false })
             {
                 this.__O.WriteTo(jsonWriter);
+                jsonWriter.Flush();
             }
         }
 
