@@ -666,6 +666,7 @@ namespace Mivolin.Common
             BuildProductionOperatorApp();
             BuildProductionWasherApp();
             BuildProductionShipRoomApp("production-ship-room-app", "ship-room.service.example");
+            serviceMaps["production-mivolin-delivery-dashboard"] = Production;
 
             // The test maps reuse the production builders under their own names, with separate
             // public host names where the builder accepts one.
