@@ -50,7 +50,7 @@ namespace Mivolin.App
             // the start.
             this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
-            Images = new __Images(client, retryPolicy:null);
+            Images = new __Images(client, this.retryPolicy);
         }
 
         /// <summary>
