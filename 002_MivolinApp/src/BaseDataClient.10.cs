@@ -58,8 +58,8 @@ namespace Mivolin.App
             [GeneratedMethod(DefinedAs = "GetMivolinDeliverySessionAsync", Returns = typeof(MivolinDeliverySession), RouteTemplate = "sessions/mivolin-delivery/{id}", HttpMethod = "GET")]
             public async Task<MivolinDeliverySession> GetMivolinDeliverySessionAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
-                // A null id throws in EscapeUriString.
-                await SyncContext.ClearAsync;return MivolinDeliverySession.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/sessions/mivolin-delivery/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                // A null id throws in EscapeDataString.
+                await SyncContext.ClearAsync;return MivolinDeliverySession.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/sessions/mivolin-delivery/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -70,7 +70,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetMivolinDeliverySessionAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/sessions/mivolin-delivery/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/sessions/mivolin-delivery/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -105,7 +105,7 @@ namespace Mivolin.App
             {
                 // PUT here creates the session when the id is unknown and updates it otherwise, so
                 // repeating the call leaves one record.
-                await SyncContext.ClearAsync;return MivolinDeliverySession.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/sessions/mivolin-delivery/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(session), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return MivolinDeliverySession.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/sessions/mivolin-delivery/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(session), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -117,7 +117,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeUpsertMivolinDeliverySessionAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]MivolinDeliverySession session, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant of the upsert.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/sessions/mivolin-delivery/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(session), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/sessions/mivolin-delivery/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(session), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

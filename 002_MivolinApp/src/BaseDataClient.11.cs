@@ -59,7 +59,7 @@ namespace Mivolin.App
             public async Task<MivolinPostmatesDelivery> GetMivolinPostmatesDeliveryAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // A null id throws before the request.
-                await SyncContext.ClearAsync;return MivolinPostmatesDelivery.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/postmates/delivery/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return MivolinPostmatesDelivery.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/postmates/delivery/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -70,7 +70,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetMivolinPostmatesDeliveryAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/postmates/delivery/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/postmates/delivery/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -104,7 +104,7 @@ namespace Mivolin.App
             public async Task<MivolinPostmatesDelivery> UpsertMivolinPostmatesDeliveryAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]MivolinPostmatesDelivery delivery, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Upsert: the same id always targets one record, whether it exists yet or not.
-                await SyncContext.ClearAsync;return MivolinPostmatesDelivery.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/postmates/delivery/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(delivery), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return MivolinPostmatesDelivery.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/postmates/delivery/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(delivery), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -116,7 +116,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeUpsertMivolinPostmatesDeliveryAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]MivolinPostmatesDelivery delivery, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant of the upsert.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/postmates/delivery/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(delivery), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/postmates/delivery/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(delivery), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

@@ -81,7 +81,7 @@ namespace Mivolin.App
             public async Task<AbridgedPaymentCard> GetAbridgedPaymentCardByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // A null id throws before the request.
-                await SyncContext.ClearAsync;return AbridgedPaymentCard.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return AbridgedPaymentCard.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -92,7 +92,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetAbridgedPaymentCardByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -104,7 +104,7 @@ namespace Mivolin.App
             {
                 // Delete uses the path "abridgedPaymentCards/delete/{id}" with the DELETE method,
                 // and no body is read back.
-                await SyncContext.ClearAsync;await client.DeleteAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/delete/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;await client.DeleteAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/delete/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -115,7 +115,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeDeleteAbridgedPaymentCardByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant, so the caller can inspect the status.
-                await SyncContext.ClearAsync;return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/delete/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/delete/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

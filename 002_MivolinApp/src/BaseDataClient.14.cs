@@ -106,7 +106,7 @@ namespace Mivolin.App
             public async Task<ConsumerAccount> GetConsumerAccountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // A null id throws before the request.
-                await SyncContext.ClearAsync;return ConsumerAccount.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return ConsumerAccount.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -117,7 +117,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetConsumerAccountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -151,7 +151,7 @@ namespace Mivolin.App
             public async Task<ConsumerAccount> UpdateConsumerAccountAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]ConsumerAccount account, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // The route id chooses the target account.
-                await SyncContext.ClearAsync;return ConsumerAccount.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(account), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return ConsumerAccount.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(account), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -163,7 +163,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeUpdateConsumerAccountAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]ConsumerAccount account, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(account), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(account), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -175,7 +175,7 @@ namespace Mivolin.App
             {
                 // Sent as DELETE to the same path used for get and update; the response body is
                 // ignored.
-                await SyncContext.ClearAsync;await client.DeleteAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;await client.DeleteAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -186,7 +186,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeDeleteConsumerAccountAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -197,7 +197,7 @@ namespace Mivolin.App
             public async Task<ConsumerAccount> GetAccountByReferralIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // The lookup is by referral id under "accounts/referrals", not by account id.
-                await SyncContext.ClearAsync;return ConsumerAccount.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/referrals/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return ConsumerAccount.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/referrals/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -208,7 +208,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetAccountByReferralIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/referrals/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/referrals/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

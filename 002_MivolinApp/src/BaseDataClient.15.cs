@@ -82,7 +82,7 @@ namespace Mivolin.App
             public async Task<DiscountCode> GetDiscountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // A null id throws before the request.
-                await SyncContext.ClearAsync;return DiscountCode.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/discounts/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return DiscountCode.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/discounts/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -93,7 +93,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetDiscountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/discounts/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/discounts/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -105,7 +105,7 @@ namespace Mivolin.App
             public async Task<DiscountCode> UpdateDiscountCodeAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]DiscountCode discountCode, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // The route id chooses the code that is updated.
-                await SyncContext.ClearAsync;return DiscountCode.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/discounts/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(discountCode), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return DiscountCode.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/discounts/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(discountCode), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -117,7 +117,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeUpdateDiscountCodeAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]DiscountCode discountCode, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/discounts/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(discountCode), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/discounts/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(discountCode), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>

@@ -119,7 +119,7 @@ namespace Mivolin.App
             public async Task<TagColor> GetTagColorByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // A null id throws before the request.
-                await SyncContext.ClearAsync;return TagColor.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/colors/tags/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return TagColor.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/colors/tags/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -130,7 +130,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetTagColorByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/colors/tags/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/colors/tags/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

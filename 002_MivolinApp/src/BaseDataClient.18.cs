@@ -89,9 +89,9 @@ namespace Mivolin.App
             [GeneratedMethod(DefinedAs = "GetPhoneByIdAsync", Returns = typeof(CustomerServicePhone), RouteTemplate = "customerservice/phones/{number}", HttpMethod = "GET")]
             public async Task<CustomerServicePhone> GetPhoneByIdAsync([GeneratedParam(PassAs.Route, Name = "number")]string number, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
-                // The phone number is a path segment. A '+' or '/' in it is not escaped by
-                // EscapeUriString.
-                await SyncContext.ClearAsync;return CustomerServicePhone.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/customerservice/phones/{Uri.EscapeUriString(number)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                // The phone number is a path segment. A '+' or '/' in it is escaped by
+                // EscapeDataString, so the number stays one segment.
+                await SyncContext.ClearAsync;return CustomerServicePhone.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/customerservice/phones/{Uri.EscapeDataString(number)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -102,7 +102,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetPhoneByIdAsync([GeneratedParam(PassAs.Route, Name = "number")]string number, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/customerservice/phones/{Uri.EscapeUriString(number)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/customerservice/phones/{Uri.EscapeDataString(number)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -114,7 +114,7 @@ namespace Mivolin.App
             public async Task<CustomerServicePhone> UpdatePhoneAsync([GeneratedParam(PassAs.Route, Name = "number")]string number, [GeneratedParam(PassAs.Body)]CustomerServicePhone phone, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // The route number selects the record, whatever number the body holds.
-                await SyncContext.ClearAsync;return CustomerServicePhone.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/customerservice/phones/{Uri.EscapeUriString(number)}", Neon.Data.RoundtripDataHelper.Serialize(phone), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return CustomerServicePhone.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/customerservice/phones/{Uri.EscapeDataString(number)}", Neon.Data.RoundtripDataHelper.Serialize(phone), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -126,7 +126,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeUpdatePhoneAsync([GeneratedParam(PassAs.Route, Name = "number")]string number, [GeneratedParam(PassAs.Body)]CustomerServicePhone phone, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/customerservice/phones/{Uri.EscapeUriString(number)}", Neon.Data.RoundtripDataHelper.Serialize(phone), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/customerservice/phones/{Uri.EscapeDataString(number)}", Neon.Data.RoundtripDataHelper.Serialize(phone), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

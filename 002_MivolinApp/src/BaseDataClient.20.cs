@@ -106,7 +106,7 @@ namespace Mivolin.App
             {
                 // "shipments/{id}" would also match an id of "duffels". Duffel lookups use deeper
                 // paths.
-                await SyncContext.ClearAsync;return Shipment.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return Shipment.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -117,7 +117,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetShipmentByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -169,7 +169,7 @@ namespace Mivolin.App
             public async Task<ShipStandardDuffel> GetShipStandardDuffelByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // A null id throws before the request.
-                await SyncContext.ClearAsync;return ShipStandardDuffel.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/standard/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return ShipStandardDuffel.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/standard/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -180,7 +180,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetShipStandardDuffelByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/standard/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/standard/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -192,7 +192,7 @@ namespace Mivolin.App
             public async Task<ShipStandardDuffel> UpdateStandardDuffelShipmentAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]ShipStandardDuffel shipment, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // The route id chooses the shipment that is updated.
-                await SyncContext.ClearAsync;return ShipStandardDuffel.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/standard/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(shipment), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return ShipStandardDuffel.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/standard/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(shipment), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -204,7 +204,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeUpdateStandardDuffelShipmentAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]ShipStandardDuffel shipment, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/standard/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(shipment), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/standard/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(shipment), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -278,7 +278,7 @@ namespace Mivolin.App
             public async Task<ShipExpressDuffel> GetShipExpressDuffelByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // A null id throws before the request.
-                await SyncContext.ClearAsync;return ShipExpressDuffel.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/express/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return ShipExpressDuffel.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/express/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -289,7 +289,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetShipExpressDuffelByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/express/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/express/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -301,7 +301,7 @@ namespace Mivolin.App
             public async Task<ShipExpressDuffel> UpdateExpressDuffelShipmentAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]ShipExpressDuffel shipment, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // The route id chooses the target.
-                await SyncContext.ClearAsync;return ShipExpressDuffel.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/express/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(shipment), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return ShipExpressDuffel.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/express/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(shipment), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -313,7 +313,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeUpdateExpressDuffelShipmentAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]ShipExpressDuffel shipment, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/express/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(shipment), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/shipments/duffels/express/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(shipment), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

@@ -264,9 +264,9 @@ namespace Mivolin.App
             [GeneratedMethod(DefinedAs = "GetOrderByIdAsync", Returns = typeof(Order), RouteTemplate = "orders/{id}", HttpMethod = "GET")]
             public async Task<Order> GetOrderByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
-                // The id is escaped only for URI syntax, and a null id throws before any request
-                // is made.
-                await SyncContext.ClearAsync;return Order.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                // The id is escaped, '/', '?' and '#' included, so it stays one path segment,
+                // and a null id throws before any request is made.
+                await SyncContext.ClearAsync;return Order.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -276,7 +276,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetOrderByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant of the lookup by id.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -312,7 +312,7 @@ namespace Mivolin.App
             {
                 // The route id selects the record. The id inside the body is not reconciled with
                 // it here.
-                await SyncContext.ClearAsync;return Order.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(order), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return Order.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(order), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -324,7 +324,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafePutOrderAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]Order order, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant of the update.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(order), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(order), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

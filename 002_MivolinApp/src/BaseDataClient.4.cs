@@ -158,8 +158,8 @@ namespace Mivolin.App
             [GeneratedMethod(DefinedAs = "GetBelnorelOrderByIdAsync", Returns = typeof(BelnorelOrder), RouteTemplate = "belnorel/orders/{id}", HttpMethod = "GET")]
             public async Task<BelnorelOrder> GetBelnorelOrderByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
-                // A null id throws in EscapeUriString before any request is sent.
-                await SyncContext.ClearAsync;return BelnorelOrder.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/belnorel/orders/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                // A null id throws in EscapeDataString before any request is sent.
+                await SyncContext.ClearAsync;return BelnorelOrder.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/belnorel/orders/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -169,7 +169,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetBelnorelOrderByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant of the lookup.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/belnorel/orders/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/belnorel/orders/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -203,7 +203,7 @@ namespace Mivolin.App
             public async Task<BelnorelOrder> PutBelnorelOrderAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]BelnorelOrder order, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // The route id, not any id in the body, chooses the record that is updated.
-                await SyncContext.ClearAsync;return BelnorelOrder.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/belnorel/orders/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(order), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return BelnorelOrder.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/belnorel/orders/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(order), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -215,7 +215,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafePutBelnorelOrderAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]BelnorelOrder order, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant of the update.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/belnorel/orders/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(order), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/belnorel/orders/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(order), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

@@ -114,7 +114,7 @@ namespace Mivolin.App
             public async Task<User> GetUserByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // A null id throws before the request.
-                await SyncContext.ClearAsync;return User.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return User.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -124,7 +124,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetUserByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant of the lookup.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -158,7 +158,7 @@ namespace Mivolin.App
             public async Task<User> UpdateUserAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]User user, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // The route id chooses the target user.
-                await SyncContext.ClearAsync;return User.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(user), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return User.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(user), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -170,7 +170,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeUpdateUserAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]User user, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant of update.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(user), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(user), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -183,7 +183,7 @@ namespace Mivolin.App
                 // This route is sent with POST and no body, to the same path that PUT uses for
                 // updates. The server distinguishes the two by method, and any response body is
                 // discarded.
-                await SyncContext.ClearAsync;await client.PostAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;await client.PostAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -194,7 +194,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeDeleteUserAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Same POST without a body; the raw response is returned.
-                await SyncContext.ClearAsync;return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -205,7 +205,7 @@ namespace Mivolin.App
             public async Task<ObservableCollection<ConsumerAccount>> GetConsumerAccountsByUserAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // An account list nested under a user id.
-                await SyncContext.ClearAsync;var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}/accounts", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}/accounts", cancellationToken: _cancellationToken, logActivity: _logActivity);
                 // An empty array means the user has no accounts, not an error.
                 return response.As<ObservableCollection<ConsumerAccount>>();
             }
@@ -218,7 +218,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetConsumerAccountsByUserAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}/accounts", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}/accounts", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

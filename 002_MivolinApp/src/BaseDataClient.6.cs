@@ -82,7 +82,7 @@ namespace Mivolin.App
             public async Task<ObservableCollection<User>> GetWashersUsersByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // This returns Users, not WasherAccounts, for the given washer id.
-                await SyncContext.ClearAsync;var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}/users", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}/users", cancellationToken: _cancellationToken, logActivity: _logActivity);
                 // An empty array means no users are linked to the washer.
                 return response.As<ObservableCollection<User>>();
             }
@@ -95,7 +95,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetWashersUsersByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}/users", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}/users", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -106,7 +106,7 @@ namespace Mivolin.App
             public async Task<WasherAccount> GetWasherAccountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // A null id throws before any request.
-                await SyncContext.ClearAsync;return WasherAccount.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return WasherAccount.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -116,7 +116,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetWasherAccountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -150,7 +150,7 @@ namespace Mivolin.App
             public async Task<WasherAccount> UpdateWasherAccountAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]WasherAccount account, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // The route id selects the washer that is updated.
-                await SyncContext.ClearAsync;return WasherAccount.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(account), cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return WasherAccount.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(account), cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -162,7 +162,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeUpdateWasherAccountAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, [GeneratedParam(PassAs.Body)]WasherAccount account, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}", Neon.Data.RoundtripDataHelper.Serialize(account), cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}", Neon.Data.RoundtripDataHelper.Serialize(account), cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

@@ -60,7 +60,7 @@ namespace Mivolin.App
             public async Task<ObservableCollection<Product>> GetCatalogAsync([GeneratedParam(PassAs.Route, Name = "geoFenceId")]string geoFenceId, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // geoFenceId is a path segment, so a null value throws before the request.
-                await SyncContext.ClearAsync;var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeUriString(geoFenceId)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeDataString(geoFenceId)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
                 // An empty array means the geofence has no products.
                 return response.As<ObservableCollection<Product>>();
             }
@@ -73,7 +73,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetCatalogAsync([GeneratedParam(PassAs.Route, Name = "geoFenceId")]string geoFenceId, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeUriString(geoFenceId)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeDataString(geoFenceId)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
 
             /// <summary>
@@ -138,7 +138,7 @@ namespace Mivolin.App
             {
                 // Single products live under "catalog/products/{id}", apart from the geofence
                 // listing.
-                await SyncContext.ClearAsync;return Product.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/products/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
+                await SyncContext.ClearAsync;return Product.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/products/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity));
             }
 
             /// <summary>
@@ -149,7 +149,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetProductAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 // Raw variant.
-                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/products/{Uri.EscapeUriString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
+                await SyncContext.ClearAsync;return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/products/{Uri.EscapeDataString(id)}", cancellationToken: _cancellationToken, logActivity: _logActivity);
             }
         }
     }

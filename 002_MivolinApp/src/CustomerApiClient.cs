@@ -520,7 +520,7 @@ namespace Mivolin.App
 
                 // The id is escaped into the route. A null id throws NullReferenceException from
                 // ToString before any request is sent.
-                var response = await client.PostAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeUriString(id.ToString())}", RoundtripDataHelper.Serialize(location), (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.PostAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeDataString(id.ToString())}", RoundtripDataHelper.Serialize(location), (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
                 // CreateFrom builds the typed product from the successful response.
                 return CustomerProduct.CreateFrom(response);
             }
@@ -545,7 +545,7 @@ namespace Mivolin.App
 
                 // Same route and body as the safe variant, without the status check or
                 // deserialization.
-                return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeUriString(id.ToString())}", RoundtripDataHelper.Serialize(location), (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeDataString(id.ToString())}", RoundtripDataHelper.Serialize(location), (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1160,7 +1160,7 @@ namespace Mivolin.App
                 } 
                 // accountId is escaped into the route. A null value throws NullReferenceException
                 // before sending.
-                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/account/{Uri.EscapeUriString(accountId.ToString())}", arguments, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/account/{Uri.EscapeDataString(accountId.ToString())}", arguments, (ArgDictionary)null, _cancellationToken, _logActivity);
                 return response.As<ObservableCollection<Order>>();
             }
 
@@ -1188,7 +1188,7 @@ namespace Mivolin.App
                 {
                     arguments.Add("count", count);
                 } 
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/account/{Uri.EscapeUriString(accountId.ToString())}", arguments, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/account/{Uri.EscapeDataString(accountId.ToString())}", arguments, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1217,7 +1217,7 @@ namespace Mivolin.App
                 await SyncContext.ClearAsync;
 
                 // There is no query or header argument. The id alone selects the order.
-                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
                 return Order.CreateFrom(response);
             }
 
@@ -1236,7 +1236,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1316,7 +1316,7 @@ namespace Mivolin.App
 
                 // The result is a sub-resource of the order at "/result", so it uses the same
                 // escaped id as GetOrderByIdAsync.
-                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id.ToString())}/result", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id.ToString())}/result", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
                 return OrderResult.CreateFrom(response);
             }
 
@@ -1335,7 +1335,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id.ToString())}/result", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id.ToString())}/result", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
         }
         /// <summary>
@@ -1385,7 +1385,7 @@ namespace Mivolin.App
 
                 // The payment method id is escaped into the route, ahead of the
                 // "verificationResult" segment.
-                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/payments/{Uri.EscapeUriString(paymentMethodId.ToString())}/verificationResult", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/payments/{Uri.EscapeDataString(paymentMethodId.ToString())}/verificationResult", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
                 return CustomerPaymentMethodVerificationResult.CreateFrom(response);
             }
 
@@ -1404,7 +1404,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/payments/{Uri.EscapeUriString(paymentMethodId.ToString())}/verificationResult", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/payments/{Uri.EscapeDataString(paymentMethodId.ToString())}/verificationResult", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1434,7 +1434,7 @@ namespace Mivolin.App
 
                 // This is keyed by order id, not payment method id, even though it sits under the
                 // same "payments" route prefix.
-                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/payments/{Uri.EscapeUriString(orderId.ToString())}/paymentResult", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/payments/{Uri.EscapeDataString(orderId.ToString())}/paymentResult", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
                 return PaymentResult.CreateFrom(response);
             }
 
@@ -1453,7 +1453,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/payments/{Uri.EscapeUriString(orderId.ToString())}/paymentResult", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/payments/{Uri.EscapeDataString(orderId.ToString())}/paymentResult", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1904,7 +1904,7 @@ namespace Mivolin.App
                 await SyncContext.ClearAsync;
 
                 // The user id is escaped into the route, and the User object goes in the body.
-                var response = await client.PostAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id.ToString())}/name", RoundtripDataHelper.Serialize(user), (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.PostAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id.ToString())}/name", RoundtripDataHelper.Serialize(user), (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
                 return User.CreateFrom(response);
             }
 
@@ -1926,7 +1926,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id.ToString())}/name", RoundtripDataHelper.Serialize(user), (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id.ToString())}/name", RoundtripDataHelper.Serialize(user), (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -2023,7 +2023,7 @@ namespace Mivolin.App
                 await SyncContext.ClearAsync;
 
                 // The card id is escaped into the route under the "abridgedPaymentCards" prefix.
-                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/{Uri.EscapeUriString(id.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/{Uri.EscapeDataString(id.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
                 return AbridgedPaymentCard.CreateFrom(response);
             }
 
@@ -2042,7 +2042,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/{Uri.EscapeUriString(id.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/{Uri.EscapeDataString(id.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -2077,7 +2077,7 @@ namespace Mivolin.App
                 var arguments = new ArgDictionary { { "accountId", accountId } };
                 // The response body is not read. Success is signalled by DeleteAsync completing
                 // without throwing.
-                await client.DeleteAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/delete/{Uri.EscapeUriString(cardId.ToString())}", arguments, (ArgDictionary)null, _cancellationToken, _logActivity);
+                await client.DeleteAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/delete/{Uri.EscapeDataString(cardId.ToString())}", arguments, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -2100,7 +2100,7 @@ namespace Mivolin.App
 
                 // Same accountId rule as the safe delete.
                 var arguments = new ArgDictionary { { "accountId", accountId } }; 
-                return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/delete/{Uri.EscapeUriString(cardId.ToString())}", arguments, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/abridgedPaymentCards/delete/{Uri.EscapeDataString(cardId.ToString())}", arguments, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
         }
         /// <summary>
@@ -2252,7 +2252,7 @@ namespace Mivolin.App
 
                 // installationId is escaped into the path. A null id throws NullReferenceException
                 // before sending.
-                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/installations/{Uri.EscapeUriString(installationId.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/installations/{Uri.EscapeDataString(installationId.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
                 return Installation.CreateFrom(response);
             }
 
@@ -2271,7 +2271,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/installations/{Uri.EscapeUriString(installationId.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/installations/{Uri.EscapeDataString(installationId.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -2292,7 +2292,7 @@ namespace Mivolin.App
                 await SyncContext.ClearAsync;
 
                 // The response body is read as a bool.
-                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/installations/exists/{Uri.EscapeUriString(installationId.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/installations/exists/{Uri.EscapeDataString(installationId.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
                 return response.As<bool>();
             }
 
@@ -2311,7 +2311,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/installations/exists/{Uri.EscapeUriString(installationId.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/installations/exists/{Uri.EscapeDataString(installationId.ToString())}", (ArgDictionary)null, (ArgDictionary)null, _cancellationToken, _logActivity);
             }
         }
     }

@@ -538,7 +538,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/places/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);
+                var response = await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/places/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);
 
                 return StreetAddress.CreateFrom(response);
             }
@@ -572,7 +572,7 @@ namespace Mivolin.App
             {
                 await SyncContext.ClearAsync;
 
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/places/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);;
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/places/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);;
             }
         }
 

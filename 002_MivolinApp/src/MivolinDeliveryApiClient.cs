@@ -288,10 +288,10 @@ namespace Mivolin.App
 				// awaited call do not resume on the caller's context, such as the Xamarin.Forms UI
 				// thread. Every operation below starts the same way for the same reason.
 				await Neon.Tasks.SyncContext.ClearAsync;
-				// Uri.EscapeUriString throws ArgumentNullException when the id is null. It leaves
-				// '/', '?' and '#' unescaped, so an id holding any of them changes the path or
-				// query that is sent. Ids must be free of those characters.
-				return AbridgedPaymentCard.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/abridgedPaymentCards/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity));
+				// Uri.EscapeDataString throws ArgumentNullException when the id is null. It
+				// escapes '/', '?' and '#', so an id holding any of them stays a single path
+				// segment and cannot change the path or add a query.
+				return AbridgedPaymentCard.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/abridgedPaymentCards/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -303,7 +303,7 @@ namespace Mivolin.App
 				// This returns the raw JsonResponse without mapping it to a model. Unlike
 				// GetAbridgedPaymentCardByIdAsync, the status code and body are left for the
 				// caller to inspect. The same applies to every Unsafe variant below.
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/abridgedPaymentCards/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/abridgedPaymentCards/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);
             }
 		}
 
@@ -457,7 +457,7 @@ namespace Mivolin.App
 			public async Task<ConsumerAccount> GetConsumerAccountByIdAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return ConsumerAccount.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity));
+				return ConsumerAccount.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -466,7 +466,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeGetConsumerAccountByIdAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -525,7 +525,7 @@ namespace Mivolin.App
 				await Neon.Tasks.SyncContext.ClearAsync;
 				// PUT sends the whole account. Per the summary, existing values are overwritten
 				// with the ones supplied.
-				return ConsumerAccount.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeUriString(id), Neon.Data.RoundtripDataHelper.Serialize(account), null, null, _cancellationToken, _logActivity));
+				return ConsumerAccount.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeDataString(id), Neon.Data.RoundtripDataHelper.Serialize(account), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -534,7 +534,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeUpdateConsumerAccountAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, [Neon.ModelGen.GeneratedParam(PassAs.Body)] ConsumerAccount account, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeUriString(id), Neon.Data.RoundtripDataHelper.Serialize(account), null, null, _cancellationToken, _logActivity);
+				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeDataString(id), Neon.Data.RoundtripDataHelper.Serialize(account), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -558,7 +558,7 @@ namespace Mivolin.App
 				await Neon.Tasks.SyncContext.ClearAsync;
 				// This waits for completion and discards any response body, which is why the
 				// method returns a plain Task.
-				await client.DeleteAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);
+				await client.DeleteAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -567,7 +567,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeDeleteConsumerAccountAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);
+				return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/accounts/consumers/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);
             }
 		}
 
@@ -640,7 +640,7 @@ namespace Mivolin.App
 			public async Task<MivolinPostmatesDelivery> GetPostmatesDeliveryAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "deliveryId")] string deliveryId, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return MivolinPostmatesDelivery.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/postmates/" + Uri.EscapeUriString(deliveryId), null, null, _cancellationToken, _logActivity));
+				return MivolinPostmatesDelivery.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/postmates/" + Uri.EscapeDataString(deliveryId), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -649,7 +649,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeGetPostmatesDeliveryAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "deliveryId")] string deliveryId, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/postmates/" + Uri.EscapeUriString(deliveryId), null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/postmates/" + Uri.EscapeDataString(deliveryId), null, null, _cancellationToken, _logActivity);
             }
 		}
 
@@ -691,7 +691,7 @@ namespace Mivolin.App
 				await Neon.Tasks.SyncContext.ClearAsync;
 				// The id sits between fixed segments, giving
 				// "/v1/payments/{id}/verificationResult".
-				return PaymentMethodVerificationResult.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/payments/" + Uri.EscapeUriString(paymentMethodId) + "/verificationResult", null, null, _cancellationToken, _logActivity));
+				return PaymentMethodVerificationResult.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/payments/" + Uri.EscapeDataString(paymentMethodId) + "/verificationResult", null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -700,7 +700,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeGetPaymentMethodVerificationResultAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "paymentMethodId")] string paymentMethodId, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/payments/" + Uri.EscapeUriString(paymentMethodId) + "/verificationResult", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/payments/" + Uri.EscapeDataString(paymentMethodId) + "/verificationResult", null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -722,7 +722,7 @@ namespace Mivolin.App
 			public async Task<PaymentResult> GetPaymentResultAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "orderId")] string orderId, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return PaymentResult.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/payments/" + Uri.EscapeUriString(orderId) + "/paymentResult", null, null, _cancellationToken, _logActivity));
+				return PaymentResult.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/payments/" + Uri.EscapeDataString(orderId) + "/paymentResult", null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -731,7 +731,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeGetPaymentResultAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "orderId")] string orderId, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/payments/" + Uri.EscapeUriString(orderId) + "/paymentResult", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/payments/" + Uri.EscapeDataString(orderId) + "/paymentResult", null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -836,7 +836,7 @@ namespace Mivolin.App
 			public async Task<MivolinDeliverySession> GetMivolinDeliverySessionAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return MivolinDeliverySession.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/sessions/mivolin-delivery/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity));
+				return MivolinDeliverySession.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/sessions/mivolin-delivery/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -845,7 +845,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeGetMivolinDeliverySessionAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/sessions/mivolin-delivery/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/sessions/mivolin-delivery/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -902,7 +902,7 @@ namespace Mivolin.App
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
 				// PUT to the id path both creates and updates, matching the Upsert name.
-				return MivolinDeliverySession.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, "/v1/sessions/mivolin-delivery/" + Uri.EscapeUriString(id), Neon.Data.RoundtripDataHelper.Serialize(session), null, null, _cancellationToken, _logActivity));
+				return MivolinDeliverySession.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, "/v1/sessions/mivolin-delivery/" + Uri.EscapeDataString(id), Neon.Data.RoundtripDataHelper.Serialize(session), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -911,7 +911,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeUpsertMivolinDeliverySessionAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, [Neon.ModelGen.GeneratedParam(PassAs.Body)] MivolinDeliverySession session, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/sessions/mivolin-delivery/" + Uri.EscapeUriString(id), Neon.Data.RoundtripDataHelper.Serialize(session), null, null, _cancellationToken, _logActivity);
+				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/sessions/mivolin-delivery/" + Uri.EscapeDataString(id), Neon.Data.RoundtripDataHelper.Serialize(session), null, null, _cancellationToken, _logActivity);
             }
 		}
 
@@ -1024,7 +1024,7 @@ namespace Mivolin.App
 			public async Task<User> GetUserByIdAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return User.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity));
+				return User.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -1033,7 +1033,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeGetUserByIdAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1089,7 +1089,7 @@ namespace Mivolin.App
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
 				// The whole user is sent as the PUT body for the given id.
-				return User.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeUriString(id), Neon.Data.RoundtripDataHelper.Serialize(user), null, null, _cancellationToken, _logActivity));
+				return User.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeDataString(id), Neon.Data.RoundtripDataHelper.Serialize(user), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -1098,7 +1098,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeUpdateUserAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, [Neon.ModelGen.GeneratedParam(PassAs.Body)] User user, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeUriString(id), Neon.Data.RoundtripDataHelper.Serialize(user), null, null, _cancellationToken, _logActivity);
+				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeDataString(id), Neon.Data.RoundtripDataHelper.Serialize(user), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1122,7 +1122,7 @@ namespace Mivolin.App
 				await Neon.Tasks.SyncContext.ClearAsync;
 				// This sends a POST with a null body and no query to the user's path, and any
 				// response body is discarded.
-				await client.PostAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeUriString(id), null, null, null, _cancellationToken, _logActivity);
+				await client.PostAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeDataString(id), null, null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1131,7 +1131,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeDeleteUserAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeUriString(id), null, null, null, _cancellationToken, _logActivity);
+				return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeDataString(id), null, null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1154,7 +1154,7 @@ namespace Mivolin.App
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
 				// The route appends "/accounts" after the escaped user id.
-				return (await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeUriString(id) + "/accounts", null, null, _cancellationToken, _logActivity))
+				return (await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeDataString(id) + "/accounts", null, null, _cancellationToken, _logActivity))
 					.As<ObservableCollection<ConsumerAccount>>();
             }
 
@@ -1164,7 +1164,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeGetConsumerAccountsByUserAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeUriString(id) + "/accounts", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/users/" + Uri.EscapeDataString(id) + "/accounts", null, null, _cancellationToken, _logActivity);
             }
 		}
 
@@ -1204,7 +1204,7 @@ namespace Mivolin.App
 			public async Task<BelnorelOrder> GetOrderByIdAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return BelnorelOrder.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/orders/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity));
+				return BelnorelOrder.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/orders/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -1213,7 +1213,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeGetOrderByIdAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/orders/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/orders/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1238,7 +1238,7 @@ namespace Mivolin.App
 				await Neon.Tasks.SyncContext.ClearAsync;
 				// The body is the update arguments, not a full order, but the full updated order
 				// is returned.
-				return BelnorelOrder.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, "/v1/orders/" + Uri.EscapeUriString(id), Neon.Data.RoundtripDataHelper.Serialize(args), null, null, _cancellationToken, _logActivity));
+				return BelnorelOrder.CreateFrom(await client.PutAsync(_retryPolicy ?? retryPolicy, "/v1/orders/" + Uri.EscapeDataString(id), Neon.Data.RoundtripDataHelper.Serialize(args), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -1247,7 +1247,7 @@ namespace Mivolin.App
 			public async Task<Neon.Net.JsonResponse> UnsafeUpdateOrderAsync([Neon.ModelGen.GeneratedParam(PassAs.Route, Name = "id")] string id, [Neon.ModelGen.GeneratedParam(PassAs.Body)] BelnorelOrderUpdateArgs args, CancellationToken _cancellationToken = default, Neon.Retry.IRetryPolicy _retryPolicy = null, Neon.Diagnostics.LogActivity _logActivity = default)
             {
 				await Neon.Tasks.SyncContext.ClearAsync;
-				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/orders/" + Uri.EscapeUriString(id), Neon.Data.RoundtripDataHelper.Serialize(args), null, null, _cancellationToken, _logActivity);
+				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/orders/" + Uri.EscapeDataString(id), Neon.Data.RoundtripDataHelper.Serialize(args), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -1311,7 +1311,7 @@ namespace Mivolin.App
 					__queryStringParams.Add("count", count);
 				}
 				
-				return (await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/orders/account/" + Uri.EscapeUriString(accountId), __queryStringParams, null, _cancellationToken, _logActivity))
+				return (await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/orders/account/" + Uri.EscapeDataString(accountId), __queryStringParams, null, _cancellationToken, _logActivity))
 					.As<ObservableCollection<BelnorelOrder>>();
             }
 
@@ -1329,7 +1329,7 @@ namespace Mivolin.App
 					__queryStringParams.Add("count", count);
 				}
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/orders/account/" + Uri.EscapeUriString(accountId), __queryStringParams, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/orders/account/" + Uri.EscapeDataString(accountId), __queryStringParams, null, _cancellationToken, _logActivity);
             }
 		}
 

@@ -216,7 +216,7 @@ namespace Mivolin.App
             public async Task<Installation> GetInstallationAsync([GeneratedParam(PassAs.Query, Name = "installationId")]string installationId, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 await SyncContext.ClearAsync;
-                return Installation.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeUriString(installationId), null, null, _cancellationToken, _logActivity));
+                return Installation.CreateFrom(await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeDataString(installationId), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -225,7 +225,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeGetInstallationAsync([GeneratedParam(PassAs.Query, Name = "installationId")]string installationId, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 await SyncContext.ClearAsync;
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeUriString(installationId), null, null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeDataString(installationId), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -235,7 +235,7 @@ namespace Mivolin.App
             public async Task<string> DeleteInstallationAsync([GeneratedParam(PassAs.Query, Name = "installationId")]string installationId, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 await SyncContext.ClearAsync;
-                return (await client.DeleteAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeUriString(installationId), null, null, _cancellationToken, _logActivity)).As<string>();
+                return (await client.DeleteAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeDataString(installationId), null, null, _cancellationToken, _logActivity)).As<string>();
             }
 
             /// <summary>
@@ -244,7 +244,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeDeleteInstallationAsync([GeneratedParam(PassAs.Query, Name = "installationId")]string installationId, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 await SyncContext.ClearAsync;
-                return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeUriString(installationId), null, null, _cancellationToken, _logActivity);
+                return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeDataString(installationId), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -254,7 +254,7 @@ namespace Mivolin.App
             public async Task<bool> InstallationExistsAsync([GeneratedParam(PassAs.Query, Name = "installationId")]string installationId, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 await SyncContext.ClearAsync;
-                return (await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/installations/exists/" + Uri.EscapeUriString(installationId), null, null, _cancellationToken, _logActivity)).As<bool>();
+                return (await client.GetAsync(_retryPolicy ?? retryPolicy, "/v1/installations/exists/" + Uri.EscapeDataString(installationId), null, null, _cancellationToken, _logActivity)).As<bool>();
             }
 
             /// <summary>
@@ -263,7 +263,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafeInstallationExistsAsync([GeneratedParam(PassAs.Query, Name = "installationId")]string installationId, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 await SyncContext.ClearAsync;
-                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/installations/exists/" + Uri.EscapeUriString(installationId), null, null, _cancellationToken, _logActivity);
+                return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/installations/exists/" + Uri.EscapeDataString(installationId), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>
@@ -273,7 +273,7 @@ namespace Mivolin.App
             public async Task<Installation> PartialUpdateInstallationAsync([GeneratedParam(PassAs.Query, Name = "installationId")]string installationId, [GeneratedParam(PassAs.Body)]IList<PartialUpdateOperation> partials, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 await SyncContext.ClearAsync;
-                return Installation.CreateFrom(await client.PatchAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeUriString(installationId), (object)RoundtripDataHelper.Serialize(partials, Newtonsoft.Json.Formatting.None), null, null, _cancellationToken, _logActivity));
+                return Installation.CreateFrom(await client.PatchAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeDataString(installationId), (object)RoundtripDataHelper.Serialize(partials, Newtonsoft.Json.Formatting.None), null, null, _cancellationToken, _logActivity));
             }
 
             /// <summary>
@@ -282,7 +282,7 @@ namespace Mivolin.App
             public async Task<JsonResponse> UnsafePartialUpdateInstallationAsync([GeneratedParam(PassAs.Query, Name = "installationId")]string installationId, [GeneratedParam(PassAs.Body)]IList<PartialUpdateOperation> partials, CancellationToken _cancellationToken = default(CancellationToken), IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity))
             {
                 await SyncContext.ClearAsync;
-                return await client.PatchUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeUriString(installationId), (object)RoundtripDataHelper.Serialize(partials, Newtonsoft.Json.Formatting.None), null, null, _cancellationToken, _logActivity);
+                return await client.PatchUnsafeAsync(_retryPolicy ?? retryPolicy, "/v1/installations/" + Uri.EscapeDataString(installationId), (object)RoundtripDataHelper.Serialize(partials, Newtonsoft.Json.Formatting.None), null, null, _cancellationToken, _logActivity);
             }
 
             /// <summary>

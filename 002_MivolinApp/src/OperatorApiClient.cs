@@ -187,9 +187,9 @@ namespace Mivolin.App {
 				// caller's context, such as a UI thread.
 				await SyncContext.ClearAsync;
 
-				// Uri.EscapeUriString throws on a null id. It also leaves '/' and '?' unescaped,
-				// so an id holding them changes the path or starts a query.
-				return JsonWebToken.CreateFrom((await client.PostAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", RoundtripDataHelper.Serialize(clientEmail), null, null, _cancellationToken, _logActivity)));
+				// Uri.EscapeDataString throws on a null id. It also escapes '/', '?' and '#',
+				// so the id stays a single path segment.
+				return JsonWebToken.CreateFrom((await client.PostAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", RoundtripDataHelper.Serialize(clientEmail), null, null, _cancellationToken, _logActivity)));
 			}
 
 			/// <summary>
@@ -200,7 +200,7 @@ namespace Mivolin.App {
 			public async Task<JsonResponse> UnsafeVerifyEmailCodeAsync([GeneratedParam(PassAs.Body)]Email clientEmail , [GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", RoundtripDataHelper.Serialize(clientEmail), null, null, _cancellationToken, _logActivity);
+				return await client.PostUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", RoundtripDataHelper.Serialize(clientEmail), null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
@@ -224,14 +224,14 @@ namespace Mivolin.App {
 			public async Task<User> UpdateUserAsync([GeneratedParam(PassAs.Route, Name = "id")]string id ,[GeneratedParam(PassAs.Body)]User user, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return User.CreateFrom((await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", RoundtripDataHelper.Serialize(user), null, null, _cancellationToken, _logActivity)));
+				return User.CreateFrom((await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", RoundtripDataHelper.Serialize(user), null, null, _cancellationToken, _logActivity)));
 			}
 
 			[DebuggerStepThrough]
 			public async Task<JsonResponse> UnsafeUpdateUserAsync([GeneratedParam(PassAs.Route, Name = "id")]string id , [GeneratedParam(PassAs.Body)]User user, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", RoundtripDataHelper.Serialize(user), null, null, _cancellationToken, _logActivity);
+				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", RoundtripDataHelper.Serialize(user), null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
@@ -239,14 +239,14 @@ namespace Mivolin.App {
 			public async Task<User> GetUserByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return User.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity)));
+				return User.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity)));
 			}
 
 			[DebuggerStepThrough]
 			public async Task<JsonResponse> UnsafeGetUserByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/users/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
@@ -403,14 +403,14 @@ namespace Mivolin.App {
 			public async Task<Order> GetOrderByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return Order.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity)));
+				return Order.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity)));
 			}
 
 			[DebuggerStepThrough]
 			public async Task<JsonResponse> UnsafeGetOrderByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
@@ -424,7 +424,7 @@ namespace Mivolin.App {
 					{ nameof(status), status },
 				};
 
-				return Order.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}/updateStatus", query, null, _cancellationToken, _logActivity)));
+				return Order.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}/updateStatus", query, null, _cancellationToken, _logActivity)));
 			}
 
 			[DebuggerStepThrough]
@@ -435,7 +435,7 @@ namespace Mivolin.App {
 					{ nameof(status), status },
 				};
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}/updateStatus", query, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}/updateStatus", query, null, _cancellationToken, _logActivity);
 			}
 
 			/// <summary>
@@ -447,14 +447,14 @@ namespace Mivolin.App {
 			public async Task<Order> PutOrderAsync([GeneratedParam(PassAs.Route, Name = "id")]string id ,[GeneratedParam(PassAs.Body)]OrderUpdateArgs args, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return Order.CreateFrom((await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}", RoundtripDataHelper.Serialize(args), null, null, _cancellationToken, _logActivity)));
+				return Order.CreateFrom((await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}", RoundtripDataHelper.Serialize(args), null, null, _cancellationToken, _logActivity)));
 			}
 
 			[DebuggerStepThrough]
 			public async Task<JsonResponse> UnsafePutOrderAsync([GeneratedParam(PassAs.Route, Name = "id")]string id , [GeneratedParam(PassAs.Body)]OrderUpdateArgs args, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeUriString(id)}", RoundtripDataHelper.Serialize(args), null, null, _cancellationToken, _logActivity);
+				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/orders/{Uri.EscapeDataString(id)}", RoundtripDataHelper.Serialize(args), null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
@@ -534,7 +534,7 @@ namespace Mivolin.App {
 			[GeneratedMethod(DefinedAs = "GetWashersUsersByIdAsync", Returns = typeof(ObservableCollection<User>), RouteTemplate = "washers/{id}/users", HttpMethod = "GET")]
 			public async Task<ObservableCollection<User>> GetWashersUsersByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
-				var _retVal = (await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}/users", null, null, _cancellationToken, _logActivity)).As<ObservableCollection<User>>();
+				var _retVal = (await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}/users", null, null, _cancellationToken, _logActivity)).As<ObservableCollection<User>>();
 
 				return _retVal;
 			}
@@ -543,7 +543,7 @@ namespace Mivolin.App {
 			public async Task<JsonResponse> UnsafeGetWashersUsersByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}/users", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}/users", null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
@@ -551,14 +551,14 @@ namespace Mivolin.App {
 			public async Task<WasherAccount> GetWasherAccountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return WasherAccount.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity)));
+				return WasherAccount.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity)));
 			}
 
 			[DebuggerStepThrough]
 			public async Task<JsonResponse> UnsafeGetWasherAccountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/washers/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity);
 			}
 		}
 
@@ -610,7 +610,7 @@ namespace Mivolin.App {
 			[GeneratedMethod(DefinedAs = "GetOperatorsByIdAsync", Returns = typeof(ObservableCollection<User>), RouteTemplate = "operators/{id}", HttpMethod = "GET")]
 			public async Task<ObservableCollection<User>> GetOperatorsByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
-				var _retVal = (await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/operators/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity)).As<ObservableCollection<User>>();
+				var _retVal = (await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/operators/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity)).As<ObservableCollection<User>>();
 
 				return _retVal;
 			}
@@ -619,7 +619,7 @@ namespace Mivolin.App {
 			public async Task<JsonResponse> UnsafeGetOperatorsByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/operators/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/operators/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity);
 			}
 		}
 
@@ -643,7 +643,7 @@ namespace Mivolin.App {
 			[GeneratedMethod(DefinedAs = "GetCatalogAsync", Returns = typeof(ObservableCollection<Product>), RouteTemplate = "catalog/{geoFenceId}", HttpMethod = "GET")]
 			public async Task<ObservableCollection<Product>> GetCatalogAsync([GeneratedParam(PassAs.Route, Name = "geoFenceId")]string geoFenceId, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
-				var _retVal = (await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeUriString(geoFenceId)}", null, null, _cancellationToken, _logActivity)).As<ObservableCollection<Product>>();
+				var _retVal = (await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeDataString(geoFenceId)}", null, null, _cancellationToken, _logActivity)).As<ObservableCollection<Product>>();
 
 				return _retVal;
 			}
@@ -652,7 +652,7 @@ namespace Mivolin.App {
 			public async Task<JsonResponse> UnsafeGetCatalogAsync([GeneratedParam(PassAs.Route, Name = "geoFenceId")]string geoFenceId, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeUriString(geoFenceId)}", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/catalog/{Uri.EscapeDataString(geoFenceId)}", null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
@@ -765,14 +765,14 @@ namespace Mivolin.App {
 			public async Task<ConsumerAccount> GetConsumerAccountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return ConsumerAccount.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity)));
+				return ConsumerAccount.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity)));
 			}
 
 			[DebuggerStepThrough]
 			public async Task<JsonResponse> UnsafeGetConsumerAccountByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
@@ -795,14 +795,14 @@ namespace Mivolin.App {
 			public async Task<ConsumerAccount> UpdateConsumerAccountAsync([GeneratedParam(PassAs.Route, Name = "id")]string id ,[GeneratedParam(PassAs.Body)]ConsumerAccount account, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return ConsumerAccount.CreateFrom((await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", RoundtripDataHelper.Serialize(account), null, null, _cancellationToken, _logActivity)));
+				return ConsumerAccount.CreateFrom((await client.PutAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", RoundtripDataHelper.Serialize(account), null, null, _cancellationToken, _logActivity)));
 			}
 
 			[DebuggerStepThrough]
 			public async Task<JsonResponse> UnsafeUpdateConsumerAccountAsync([GeneratedParam(PassAs.Route, Name = "id")]string id , [GeneratedParam(PassAs.Body)]ConsumerAccount account, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", RoundtripDataHelper.Serialize(account), null, null, _cancellationToken, _logActivity);
+				return await client.PutUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", RoundtripDataHelper.Serialize(account), null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
@@ -810,14 +810,14 @@ namespace Mivolin.App {
 			public async Task DeleteConsumerAccountAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				await client.DeleteAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity);
+				await client.DeleteAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity);
 			}
 
 			[DebuggerStepThrough]
 			public async Task<JsonResponse> UnsafeDeleteConsumerAccountAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity);
+				return await client.DeleteUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/accounts/consumers/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity);
 			}
 		}
 
@@ -853,14 +853,14 @@ namespace Mivolin.App {
 			public async Task<TagColor> GetTagColorByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return TagColor.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/colors/tags/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity)));
+				return TagColor.CreateFrom((await client.GetAsync(_retryPolicy ?? retryPolicy, $"/v1/colors/tags/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity)));
 			}
 
 			[DebuggerStepThrough]
 			public async Task<JsonResponse> UnsafeGetTagColorByIdAsync([GeneratedParam(PassAs.Route, Name = "id")]string id, CancellationToken _cancellationToken = default, IRetryPolicy _retryPolicy = null, LogActivity _logActivity = default(LogActivity)) {
 				await SyncContext.ClearAsync;
 
-				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/colors/tags/{Uri.EscapeUriString(id)}", null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync(_retryPolicy ?? retryPolicy, $"/v1/colors/tags/{Uri.EscapeDataString(id)}", null, null, _cancellationToken, _logActivity);
 			}
 		}
 

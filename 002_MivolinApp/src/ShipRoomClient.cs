@@ -425,11 +425,11 @@ namespace Mivolin.App
 			{
 				await SyncContext.ClearAsync;
 				// The id is escaped into a single path segment. A null id makes
-				// Uri.EscapeUriString throw ArgumentNullException before any request is sent.
-				// EscapeUriString leaves '/' and '?' as they are, so the id must not contain them.
+				// Uri.EscapeDataString throw ArgumentNullException before any request is sent.
+				// EscapeDataString escapes '/', '?' and '#', so the id stays one path segment.
 				// The status object is serialized as the POST body, and the reply is parsed into a
 				// ShipStandardDuffel.
-				return ShipStandardDuffel.CreateFrom(await client.PostAsync((_retryPolicy ?? retryPolicy), "/v1/shipments/duffels/standard/" + Uri.EscapeUriString(id) + "/status", RoundtripDataHelper.Serialize(status), null, null, _cancellationToken, _logActivity));
+				return ShipStandardDuffel.CreateFrom(await client.PostAsync((_retryPolicy ?? retryPolicy), "/v1/shipments/duffels/standard/" + Uri.EscapeDataString(id) + "/status", RoundtripDataHelper.Serialize(status), null, null, _cancellationToken, _logActivity));
 			}
 
 			/// <summary>
@@ -463,7 +463,7 @@ namespace Mivolin.App
 			{
 				await SyncContext.ClearAsync;
 				// Same request as the typed method, but the response is returned unconverted.
-				return await client.PostUnsafeAsync((_retryPolicy ?? retryPolicy), "/v1/shipments/duffels/standard/" + Uri.EscapeUriString(id) + "/status", RoundtripDataHelper.Serialize(status), null, null, _cancellationToken, _logActivity);
+				return await client.PostUnsafeAsync((_retryPolicy ?? retryPolicy), "/v1/shipments/duffels/standard/" + Uri.EscapeDataString(id) + "/status", RoundtripDataHelper.Serialize(status), null, null, _cancellationToken, _logActivity);
 			}
 																		/// <summary>
 			/// <para>
@@ -564,7 +564,7 @@ namespace Mivolin.App
 				await SyncContext.ClearAsync;
 				// Same id rules as the standard status update. The reply is parsed into a
 				// ShipExpressDuffel.
-				return ShipExpressDuffel.CreateFrom(await client.PostAsync((_retryPolicy ?? retryPolicy), "/v1/shipments/duffels/express/" + Uri.EscapeUriString(id) + "/status", RoundtripDataHelper.Serialize(status), null, null, _cancellationToken, _logActivity));
+				return ShipExpressDuffel.CreateFrom(await client.PostAsync((_retryPolicy ?? retryPolicy), "/v1/shipments/duffels/express/" + Uri.EscapeDataString(id) + "/status", RoundtripDataHelper.Serialize(status), null, null, _cancellationToken, _logActivity));
 			}
 
 			/// <summary>
@@ -597,7 +597,7 @@ namespace Mivolin.App
 				LogActivity _logActivity = default)
 			{
 				await SyncContext.ClearAsync;
-				return await client.PostUnsafeAsync((_retryPolicy ?? retryPolicy), "/v1/shipments/duffels/express/" + Uri.EscapeUriString(id) + "/status", RoundtripDataHelper.Serialize(status), null, null, _cancellationToken, _logActivity);
+				return await client.PostUnsafeAsync((_retryPolicy ?? retryPolicy), "/v1/shipments/duffels/express/" + Uri.EscapeDataString(id) + "/status", RoundtripDataHelper.Serialize(status), null, null, _cancellationToken, _logActivity);
 			}
 			
 		}
@@ -830,10 +830,10 @@ namespace Mivolin.App
 				LogActivity _logActivity = default)
 			{
 				await SyncContext.ClearAsync;
-				// The id is escaped with Uri.EscapeUriString, so a null id throws before the
+				// The id is escaped with Uri.EscapeDataString, so a null id throws before the
 				// request is sent. No query arguments are sent, and the body is parsed into a
 				// TagColor.
-				return TagColor.CreateFrom(await client.GetAsync((_retryPolicy ?? retryPolicy), "/v1/colors/tags/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity));
+				return TagColor.CreateFrom(await client.GetAsync((_retryPolicy ?? retryPolicy), "/v1/colors/tags/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity));
 			}
 
 			/// <summary>
@@ -865,7 +865,7 @@ namespace Mivolin.App
 			{
 				await SyncContext.ClearAsync;
 				// Returns the raw response for the caller to check, with no TagColor conversion.
-				return await client.GetUnsafeAsync((_retryPolicy ?? retryPolicy), "/v1/colors/tags/" + Uri.EscapeUriString(id), null, null, _cancellationToken, _logActivity);
+				return await client.GetUnsafeAsync((_retryPolicy ?? retryPolicy), "/v1/colors/tags/" + Uri.EscapeDataString(id), null, null, _cancellationToken, _logActivity);
 			}
 			
 		}
