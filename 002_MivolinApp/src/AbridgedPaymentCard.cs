@@ -887,9 +887,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the writer also closes the given stream, and StreamWriter writes UTF-8 by
+            // Disposing the writer leaves the given stream open, and StreamWriter writes UTF-8 by
             // default.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

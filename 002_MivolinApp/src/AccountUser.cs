@@ -533,9 +533,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter disposes the StreamWriter and closes the caller's
-            // stream. The output is compact text.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter disposes the StreamWriter, which leaves the caller's
+            // stream open. The output is compact text.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

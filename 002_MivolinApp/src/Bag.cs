@@ -727,10 +727,10 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also closes the StreamWriter and, with it, the caller's
-            // stream, because Newtonsoft's CloseOutput defaults to true. The text is written as
-            // UTF-8 without a byte order mark.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also closes the StreamWriter, because Newtonsoft's
+            // CloseOutput defaults to true, but the StreamWriter leaves the caller's stream open.
+            // The text is written as UTF-8 without a byte order mark.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

@@ -1747,9 +1747,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also closes the StreamWriter and so the caller's
-            // stream, unlike CreateFrom, which leaves its stream open.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also closes the StreamWriter, which leaves the caller's
+            // stream open, like CreateFrom, which also leaves its stream open.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(writer);
             }

@@ -713,9 +713,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the JsonTextWriter also disposes the StreamWriter and, through it, the
-            // stream passed in. JsonTextWriter's default formatting writes compact JSON.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also disposes the StreamWriter, which leaves the
+            // stream passed in open. JsonTextWriter's default formatting writes compact JSON.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

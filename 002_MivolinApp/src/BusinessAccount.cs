@@ -799,9 +799,10 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter closes the StreamWriter and the caller's stream too,
-            // because CloseOutput defaults to true. The output is UTF-8 without a byte order mark.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter closes the StreamWriter, because CloseOutput defaults
+            // to true, but the StreamWriter leaves the caller's stream open. The output is UTF-8
+            // without a byte order mark.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

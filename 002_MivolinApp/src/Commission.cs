@@ -324,9 +324,9 @@ namespace Mivolin.App {
         [System.Diagnostics.DebuggerStepThrough()]
         public virtual void WriteJsonTo(Stream stream) {
             this.__Save();
-            // Disposing the JsonTextWriter also disposes the StreamWriter, which closes the
-            // caller's stream. WriteJsonToAsync leaves it open.
-            using (var writer = new Newtonsoft.Json.JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also disposes the StreamWriter, which leaves the
+            // caller's stream open, like WriteJsonToAsync.
+            using (var writer = new Newtonsoft.Json.JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

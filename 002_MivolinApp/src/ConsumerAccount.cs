@@ -1406,9 +1406,8 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the writer also closes the caller's stream, unlike the readers above,
-            // which leave it open.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer leaves the caller's stream open, like the readers above.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

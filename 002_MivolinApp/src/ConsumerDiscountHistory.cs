@@ -850,9 +850,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // JsonTextWriter writes compact JSON through a UTF-8 StreamWriter. Disposing it also
-            // closes the target stream, unlike the readers above, which leave their stream open.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // JsonTextWriter writes compact JSON through a UTF-8 StreamWriter. Disposing it leaves
+            // the target stream open, like the readers above.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

@@ -466,9 +466,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Compact JSON through a UTF-8 StreamWriter. Disposing the writer also closes the
-            // target stream.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Compact JSON through a UTF-8 StreamWriter. Disposing the writer leaves the target
+            // stream open.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

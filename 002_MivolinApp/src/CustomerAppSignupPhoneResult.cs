@@ -539,9 +539,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer chain also closes the caller's stream, unlike the async variant
+            // Disposing the writer chain leaves the caller's stream open, like the async variant
             // below.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

@@ -1332,9 +1332,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the writer also closes the given stream, unlike the CreateFrom readers,
-            // which leave it open. StreamWriter here uses its own default encoding.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer leaves the given stream open, like the CreateFrom readers.
+            // StreamWriter here uses its own default encoding.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

@@ -613,9 +613,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the JsonTextWriter also disposes the StreamWriter, which closes the
-            // caller's stream. The StreamWriter defaults to UTF-8.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also disposes the StreamWriter, which leaves the
+            // caller's stream open. The StreamWriter defaults to UTF-8.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

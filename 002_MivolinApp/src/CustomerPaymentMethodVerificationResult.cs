@@ -608,7 +608,7 @@ namespace Mivolin.App
         {
             __Save();
 
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

@@ -627,9 +627,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JSON writer also disposes the StreamWriter, and with it the target
-            // stream.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JSON writer also disposes the StreamWriter, which leaves the target
+            // stream open.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

@@ -1023,9 +1023,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer also closes the caller's stream, and the text is written in
+            // Disposing the writer leaves the caller's stream open, and the text is written in
             // StreamWriter's default encoding.
-            using (var jsonWriter = new Newtonsoft.Json.JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new Newtonsoft.Json.JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

@@ -518,9 +518,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JSON writer also disposes the StreamWriter and, with it, the stream.
-            // The stream is therefore closed when this returns.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JSON writer also disposes the StreamWriter, which leaves the stream
+            // open. The stream is therefore still open when this returns.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

@@ -688,9 +688,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing this writer also closes the StreamWriter, and with it the passed stream.
-            // The loaders leave streams open.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing this writer also closes the StreamWriter, which leaves the passed stream
+            // open, like the loaders.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

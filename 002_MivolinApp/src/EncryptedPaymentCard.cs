@@ -554,8 +554,8 @@ namespace Mivolin.App
             __Save();
 
             // Disposing the JsonTextWriter also disposes the StreamWriter created here, which
-            // closes the caller's stream. The StreamWriter writes UTF-8.
-            using (JsonTextWriter jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // leaves the caller's stream open. The StreamWriter writes UTF-8.
+            using (JsonTextWriter jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

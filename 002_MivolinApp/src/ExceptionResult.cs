@@ -567,9 +567,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also closes the StreamWriter and the stream, unlike the
-            // CreateFrom overloads, which leave it open. The output is compact UTF-8.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also closes the StreamWriter, which leaves the stream
+            // open, like the CreateFrom overloads. The output is compact UTF-8.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(writer);
             }

@@ -548,8 +548,8 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer closes the stream as well. The output is compact UTF-8.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer leaves the stream open. The output is compact UTF-8.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(writer);
             }

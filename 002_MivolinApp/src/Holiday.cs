@@ -524,8 +524,8 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer also closes the stream. The output is compact UTF-8.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer leaves the stream open. The output is compact UTF-8.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(writer);
             }

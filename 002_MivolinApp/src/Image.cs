@@ -793,9 +793,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the JsonTextWriter also closes the StreamWriter and the caller's stream.
-            // The writer uses UTF-8 without a byte-order mark.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also closes the StreamWriter, which leaves the
+            // caller's stream open. The writer uses UTF-8 without a byte-order mark.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

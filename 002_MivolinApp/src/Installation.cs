@@ -831,9 +831,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the JsonTextWriter also closes the StreamWriter and the caller's stream.
-            // The output is UTF-8 with no byte-order mark.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also closes the StreamWriter but leaves the caller's
+            // stream open. The output is UTF-8 with no byte-order mark.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

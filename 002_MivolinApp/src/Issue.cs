@@ -825,9 +825,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the JSON writer flushes and closes its StreamWriter, and with it the
-            // stream.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JSON writer flushes and closes its StreamWriter, which leaves the
+            // stream open.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

@@ -337,9 +337,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also closes the StreamWriter and the caller's stream.
-            // Output here is compact JSON.
-            using (var jsonWriter = new Newtonsoft.Json.JsonTextWriter(new System.IO.StreamWriter(stream)))
+            // Disposing the JsonTextWriter also closes the StreamWriter, which leaves the caller's
+            // stream open. Output here is compact JSON.
+            using (var jsonWriter = new Newtonsoft.Json.JsonTextWriter(new System.IO.StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }
@@ -680,8 +680,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also closes the StreamWriter and the caller's stream.
-            using (var jsonWriter = new Newtonsoft.Json.JsonTextWriter(new System.IO.StreamWriter(stream)))
+            // Disposing the JsonTextWriter also closes the StreamWriter, which leaves the caller's
+            // stream open.
+            using (var jsonWriter = new Newtonsoft.Json.JsonTextWriter(new System.IO.StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

@@ -582,9 +582,9 @@ namespace Mivolin.App
         public virtual void WriteJsonTo(Stream stream)
         {
             this.__Save();
-            // Disposing the writer also disposes the StreamWriter and, through it, the caller's
-            // stream. The StreamWriter's default encoding is UTF-8.
-            using (JsonTextWriter jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer also disposes the StreamWriter, which leaves the caller's
+            // stream open. The StreamWriter's default encoding is UTF-8.
+            using (JsonTextWriter jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                this.__O.WriteTo(jsonWriter);
             }

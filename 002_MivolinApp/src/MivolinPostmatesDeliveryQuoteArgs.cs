@@ -609,10 +609,10 @@ namespace Mivolin.App
         public virtual void WriteJsonTo(System.IO.Stream stream)
         {
             __Save();
-            // Disposing the JsonTextWriter closes the StreamWriter and with it the stream passed
-            // in, so the caller cannot write to that stream afterwards. StreamWriter's default
-            // encoding here is UTF-8 without a byte order mark.
-            using (var writer = new JsonTextWriter(new System.IO.StreamWriter(stream)))
+            // Disposing the JsonTextWriter closes the StreamWriter, which leaves the stream passed
+            // in open, so the caller can still write to that stream afterwards. StreamWriter's
+            // default encoding here is UTF-8 without a byte order mark.
+            using (var writer = new JsonTextWriter(new System.IO.StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(writer);
             }

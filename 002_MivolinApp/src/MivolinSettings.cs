@@ -623,8 +623,8 @@ namespace Mivolin.App
         public virtual void WriteJsonTo(System.IO.Stream stream)
         {
             __Save();
-            // Disposing the writer chain closes the stream passed in.
-            using (var writer = new JsonTextWriter(new System.IO.StreamWriter(stream)))
+            // Disposing the writer chain leaves the stream passed in open.
+            using (var writer = new JsonTextWriter(new System.IO.StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(writer);
             }

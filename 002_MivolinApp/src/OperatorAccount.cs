@@ -751,7 +751,7 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            using (var textWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var textWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(textWriter);
             }

@@ -526,9 +526,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter closes the StreamWriter and, through it, the target
-            // stream, so the stream is unusable afterwards. The output is unindented.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter closes the StreamWriter, which leaves the target
+            // stream open, so the stream is still usable afterwards. The output is unindented.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

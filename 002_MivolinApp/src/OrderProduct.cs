@@ -674,8 +674,8 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer also closes the target stream.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer leaves the target stream open.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

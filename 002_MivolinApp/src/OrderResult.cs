@@ -531,8 +531,8 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer also closes the caller's stream. The output is unindented.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer leaves the caller's stream open. The output is unindented.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

@@ -523,9 +523,9 @@ namespace Mivolin.App
 		{
 			__Save();
 
-			// Disposing the JsonTextWriter also disposes the StreamWriter and so closes the
-			// caller's stream, unlike the readers in CreateFrom, which leave theirs open.
-			using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+			// Disposing the JsonTextWriter also disposes the StreamWriter, which leaves the
+			// caller's stream open, like the readers in CreateFrom.
+			using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
 			{
 				__O.WriteTo(jsonWriter);
 			}

@@ -706,9 +706,8 @@ namespace Mivolin.App
 		{
 			__Save();
 
-			// Disposing the writer closes the caller's stream, while WriteJsonToAsync leaves it
-			// open.
-			using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+			// Disposing the writer leaves the caller's stream open, like WriteJsonToAsync.
+			using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
 			{
 				__O.WriteTo(jsonWriter);
 			}

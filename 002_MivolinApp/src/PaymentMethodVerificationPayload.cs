@@ -386,8 +386,8 @@ namespace Mivolin.App
         public virtual void WriteJsonTo(Stream stream)
         {
             ((IRoundtripData)this).__Save();
-            // Disposing the writer also closes the stream.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer leaves the stream open.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 ((IRoundtripData)this).__O.WriteTo(writer: jsonWriter);
             }

@@ -638,9 +638,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter closes the StreamWriter and the caller's stream with
-            // it. The JSON written is compact and UTF-8.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter closes the StreamWriter, which leaves the caller's
+            // stream open. The JSON written is compact and UTF-8.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

@@ -489,9 +489,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also disposes the StreamWriter, which closes the
-            // caller's stream. The output is compact JSON written as UTF-8.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also disposes the StreamWriter, which leaves the
+            // caller's stream open. The output is compact JSON written as UTF-8.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

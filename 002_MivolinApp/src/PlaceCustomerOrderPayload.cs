@@ -519,9 +519,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JSON writer also disposes the StreamWriter, and that closes the passed
-            // stream. The output is unindented UTF-8 with no byte order mark.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JSON writer also disposes the StreamWriter, which leaves the passed
+            // stream open. The output is unindented UTF-8 with no byte order mark.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(writer);
             }

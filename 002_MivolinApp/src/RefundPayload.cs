@@ -564,9 +564,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the StreamWriter also closes stream, so nothing more can be written to it
+            // Disposing the StreamWriter leaves stream open, so the caller can keep writing to it
             // afterwards. The JSON is written without indentation.
-            using (var textWriter = new StreamWriter(stream))
+            using (var textWriter = new StreamWriter(stream, leaveOpen: true))
             using (var jsonWriter = new JsonTextWriter(textWriter))
             {
                 this.__O.WriteTo(jsonWriter);

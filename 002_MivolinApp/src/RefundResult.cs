@@ -480,9 +480,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the StreamWriter closes stream as well. The JSON is written without
+            // Disposing the StreamWriter leaves stream open. The JSON is written without
             // indentation.
-            using (var textWriter = new StreamWriter(stream))
+            using (var textWriter = new StreamWriter(stream, leaveOpen: true))
             using (var jsonWriter = new JsonTextWriter(textWriter))
             {
                 this.__O.WriteTo(jsonWriter);

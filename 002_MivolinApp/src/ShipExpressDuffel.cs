@@ -861,10 +861,10 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
-                // Disposing the JsonTextWriter also closes the StreamWriter and the caller's
-                // stream. Output is UTF-8 without a byte order mark.
+                // Disposing the JsonTextWriter also closes the StreamWriter but leaves the
+                // caller's stream open. Output is UTF-8 without a byte order mark.
                 this.__O.WriteTo(jsonWriter);
             }
         }

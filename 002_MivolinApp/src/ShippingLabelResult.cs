@@ -431,8 +431,8 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the writer also disposes the stream passed in. Output is compact JSON.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer leaves the stream passed in open. Output is compact JSON.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

@@ -438,9 +438,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also closes the StreamWriter and, through it, the
-            // stream that was passed in.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also closes the StreamWriter, which leaves the
+            // stream that was passed in open.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

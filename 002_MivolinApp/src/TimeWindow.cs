@@ -623,9 +623,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter disposes the StreamWriter and with it the passed
-            // stream. Output is compact JSON in UTF-8 without a byte-order mark.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter disposes the StreamWriter, which leaves the passed
+            // stream open. Output is compact JSON in UTF-8 without a byte-order mark.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

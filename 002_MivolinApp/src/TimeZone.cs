@@ -568,9 +568,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter closes the StreamWriter and the passed stream. The
-            // output is compact UTF-8 JSON.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter closes the StreamWriter, which leaves the passed stream
+            // open. The output is compact UTF-8 JSON.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(jsonWriter);
             }

@@ -1190,9 +1190,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the writer chain also closes the caller's stream, unlike the readers
-            // above, which leave it open.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the writer chain leaves the caller's stream open, like the readers
+            // above.
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 __O.WriteTo(writer);
             }

@@ -1035,10 +1035,10 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the StreamWriter also disposes the stream passed in, so the caller can't
+            // Disposing the StreamWriter leaves the stream passed in open, so the caller can
             // use it afterward. StreamWriter's default encoding is UTF-8 without a byte order
             // mark.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

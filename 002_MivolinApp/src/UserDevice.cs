@@ -585,9 +585,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the StreamWriter also disposes the stream passed in. The default encoding
+            // Disposing the StreamWriter leaves the stream passed in open. The default encoding
             // is UTF-8 without a byte order mark.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

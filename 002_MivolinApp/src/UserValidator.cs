@@ -489,9 +489,9 @@ namespace Mivolin.App
         {
             this.__Save();
 
-            // Disposing the JsonTextWriter also disposes the StreamWriter, which with Json.NET's
-            // default settings closes the target stream as well.
-            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also disposes the StreamWriter (Json.NET's default
+            // settings), which leaves the target stream open.
+            using (var jsonWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(jsonWriter);
             }

@@ -813,7 +813,7 @@ namespace Mivolin.App
         }
 
         /// <summary>
-        /// Saves the data as JSON text to the output stream, disposing the stream when done.
+        /// Saves the data as JSON text to the output stream, leaving the stream open when done.
         /// </summary>
         /// <param name="stream">The target stream.</param>
         [DebuggerStepThrough]
@@ -821,10 +821,10 @@ namespace Mivolin.App
         {
             __Save();
 
-            // The StreamWriter wraps the passed stream, and disposing the JsonTextWriter closes
-            // it, so the stream cannot be used afterwards. StreamWriter's default encoding is
+            // The StreamWriter wraps the passed stream, and disposing the JsonTextWriter leaves
+            // it open, so the stream can be used afterwards. StreamWriter's default encoding is
             // UTF-8 without a byte-order mark.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

@@ -452,7 +452,7 @@ namespace Mivolin.App
         private string __Unit;
 
         /// <summary>
-        /// Saves the data as JSON text to the output stream, disposing the stream when done.
+        /// Saves the data as JSON text to the output stream, leaving the stream open when done.
         /// </summary>
         /// <param name="stream">The target stream.</param>
         [DebuggerStepThrough]
@@ -460,9 +460,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter closes the passed stream as well. The text is UTF-8
+            // Disposing the JsonTextWriter leaves the passed stream open. The text is UTF-8
             // without a byte-order mark.
-            using (var writer = new JsonTextWriter(new StreamWriter(stream)))
+            using (var writer = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(writer);
             }

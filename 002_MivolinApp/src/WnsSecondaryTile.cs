@@ -664,9 +664,9 @@ namespace Mivolin.App
         {
             __Save();
 
-            // Disposing the JsonTextWriter also closes the StreamWriter it wraps, and with it the
-            // passed stream.
-            using (var textWriter = new JsonTextWriter(new StreamWriter(stream)))
+            // Disposing the JsonTextWriter also closes the StreamWriter it wraps, which leaves the
+            // passed stream open.
+            using (var textWriter = new JsonTextWriter(new StreamWriter(stream, leaveOpen: true)))
             {
                 this.__O.WriteTo(textWriter);
             }
