@@ -157,7 +157,7 @@ namespace Mivolin.App
             this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
             // Each controller client keeps the policy it is given here. Setting RetryPolicy later
-            // replaces only this class's field, not the copies captured below.
+            // builds them again with the new policy.
             Commissions          = new __Commissions(client, this.retryPolicy);
             Orders               = new __Orders(client, this.retryPolicy);
             BelnorelOrders        = new __BelnorelOrders(client, this.retryPolicy);
@@ -289,7 +289,30 @@ namespace Mivolin.App
         {
             get => retryPolicy;
             // Null is stored as NoRetryPolicy.Instance, so the getter never returns null.
-            set => retryPolicy = value ?? NoRetryPolicy.Instance;
+            set
+            {
+                retryPolicy = value ?? NoRetryPolicy.Instance;
+
+                Commissions          = new __Commissions(client, this.retryPolicy);
+                Orders               = new __Orders(client, this.retryPolicy);
+                BelnorelOrders        = new __BelnorelOrders(client, this.retryPolicy);
+                Users                = new __Users(client, this.retryPolicy);
+                Washers              = new __Washers(client, this.retryPolicy);
+                Operators            = new __Operators(client, this.retryPolicy);
+                Catalog              = new __Catalog(client, this.retryPolicy);
+                Images               = new __Images(client, this.retryPolicy);
+                Sessions             = new __Sessions(client, this.retryPolicy);
+                Postmates            = new __Postmates(client, this.retryPolicy);
+                Issues               = new __Issues(client, this.retryPolicy);
+                AbridgedPaymentCards = new __AbridgedPaymentCards(client, this.retryPolicy);
+                Accounts             = new __Accounts(client, this.retryPolicy);
+                Discounts            = new __Discounts(client, this.retryPolicy);
+                Colors               = new __Colors(client, this.retryPolicy);
+                Bags                 = new __Bags(client, this.retryPolicy);
+                CustomerService      = new __CustomerService(client, this.retryPolicy);
+                Settings             = new __Settings(client, this.retryPolicy);
+                ShipRoom             = new __ShipRoom(client, this.retryPolicy);
+            }
         }
 
         //-------------

@@ -61,8 +61,8 @@ namespace Mivolin.App
             this.client      = new JsonClient(httpClient);
             this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
-            // The controller object keeps this policy; later assignments to RetryPolicy change
-            // only the outer field.
+            // The controller object keeps this policy; a later assignment to RetryPolicy builds
+            // it again.
             this.Images = new __Images(client, this.retryPolicy);
         }
 
@@ -141,7 +141,12 @@ namespace Mivolin.App
         {
             get => retryPolicy;
             // Assigning null restores NoRetryPolicy.Instance instead of storing null.
-            set => retryPolicy = value ?? NoRetryPolicy.Instance;
+            set
+            {
+                retryPolicy = value ?? NoRetryPolicy.Instance;
+
+                this.Images = new __Images(client, this.retryPolicy);
+            }
         }
 
         /// <summary>

@@ -83,9 +83,22 @@ namespace Mivolin.App
         {
             get => retryPolicy;
             // A null assignment falls back to NoRetryPolicy.Instance, so this field is never null.
-            // The service clients below copy the policy when they are built, so a later assignment
-            // here does not reach them.
-            set => retryPolicy = value ?? NoRetryPolicy.Instance;
+            // The service clients below are built again with the new policy.
+            set
+            {
+                retryPolicy = value ?? NoRetryPolicy.Instance;
+
+                this.Catalog = new __Catalog(client, this.retryPolicy);
+                this.Images = new __Images(client, this.retryPolicy);
+                this.Maps = new __Maps(client, this.retryPolicy);
+                this.Orders = new __Orders(client, this.retryPolicy);
+                this.Payments = new __Payments(client, this.retryPolicy);
+                this.Status = new __Status(client, this.retryPolicy);
+                this.Users = new __Users(client, this.retryPolicy);
+                this.AbridgedPaymentCards = new __AbridgedPaymentCards(client, this.retryPolicy);
+                this.Checkout = new __Checkout(client, this.retryPolicy);
+                this.Notifications = new __Notifications(client, this.retryPolicy);
+            }
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace Mivolin.App
             this.client      = new JsonClient(httpClient);
             this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
-            // Support keeps this policy; later assignments to RetryPolicy do not reach it.
+            // Support keeps this policy; a later assignment to RetryPolicy builds it again.
             this.Support = new __Support(client, this.retryPolicy);
         }
 
@@ -138,7 +138,12 @@ namespace Mivolin.App
         {
             get => retryPolicy;
             // Assigning null restores NoRetryPolicy.Instance, so the getter never yields null.
-            set => retryPolicy = value ?? NoRetryPolicy.Instance;
+            set
+            {
+                retryPolicy = value ?? NoRetryPolicy.Instance;
+
+                this.Support = new __Support(client, this.retryPolicy);
+            }
         }
 
         /// <summary>

@@ -174,7 +174,12 @@ namespace Mivolin.App
             get => retryPolicy;
             // Null is replaced with NoRetryPolicy so the stored policy is never null, matching
             // what both constructors establish.
-            set => retryPolicy = value ?? NoRetryPolicy.Instance;
+            set
+            {
+                retryPolicy = value ?? NoRetryPolicy.Instance;
+
+                Images = new __Images(client, this.retryPolicy);
+            }
         }
 
         /// <summary>

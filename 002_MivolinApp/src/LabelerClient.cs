@@ -204,7 +204,13 @@ namespace Mivolin.App
             get => retryPolicy;
             // Assigning null stores NoRetryPolicy instead, keeping the invariant that the policy
             // field is never null.
-            set => retryPolicy = value ?? NoRetryPolicy.Instance;
+            set
+            {
+                retryPolicy = value ?? NoRetryPolicy.Instance;
+
+                Labels = new __Labels(client, this.retryPolicy);
+                Cards = new __Cards(client, this.retryPolicy);
+            }
         }
 
         /// <summary>

@@ -199,9 +199,21 @@ namespace Mivolin.App
         {
             get => this.retryPolicy;
             // Null resets the policy to NoRetryPolicy, so the field is never null. The section
-            // clients copied their own policy when they were constructed, so setting this
-            // afterwards does not change the policy they use.
-            set => this.retryPolicy = value ?? Neon.Retry.NoRetryPolicy.Instance;
+            // clients are built again with the new policy.
+            set
+            {
+                this.retryPolicy = value ?? Neon.Retry.NoRetryPolicy.Instance;
+
+                AbridgedPaymentCards = new __AbridgedPaymentCards(client, this.retryPolicy);
+                Commissions = new __Commissions(client, this.retryPolicy);
+                Accounts = new __Accounts(client, this.retryPolicy);
+                Postmates = new __Postmates(client, this.retryPolicy);
+                Payments = new __Payments(client, this.retryPolicy);
+                Sessions = new __Sessions(client, this.retryPolicy);
+                Users = new __Users(client, this.retryPolicy);
+                Orders = new __Orders(client, this.retryPolicy);
+                Location = new __Location(client, this.retryPolicy);
+            }
         }
 
 		/// <summary>

@@ -144,7 +144,12 @@ namespace Mivolin.App
         public IRetryPolicy RetryPolicy
         {
             get { return retryPolicy; }
-            set { retryPolicy = value ?? NoRetryPolicy.Instance; }
+            set
+            {
+                retryPolicy = value ?? NoRetryPolicy.Instance;
+
+                this.Notifications = new __Notifications(client, retryPolicy);
+            }
         }
 
         /// <summary>

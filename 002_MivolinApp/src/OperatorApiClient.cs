@@ -149,9 +149,31 @@ namespace Mivolin.App {
 		public System.Net.Http.Headers.HttpRequestHeaders DefaultRequestHeaders => client.DefaultRequestHeaders;
 		/// <summary>
 		/// Assigning null stores NoRetryPolicy.Instance, so the getter never returns null. The
-		/// sub-clients keep the policy they were built with.
+		/// sub-clients are built again with the new policy.
 		/// </summary>
-		public IRetryPolicy RetryPolicy { get => retryPolicy; set => retryPolicy = value ?? NoRetryPolicy.Instance; }
+		public IRetryPolicy RetryPolicy
+		{
+			get => retryPolicy;
+			set
+			{
+				retryPolicy = value ?? NoRetryPolicy.Instance;
+
+				Users = new __Users(client, this.retryPolicy);
+				Admin = new __Admin(client, this.retryPolicy);
+				Postmates = new __Postmates(client, this.retryPolicy);
+				Orders = new __Orders(client, this.retryPolicy);
+				Issues = new __Issues(client, this.retryPolicy);
+				Washers = new __Washers(client, this.retryPolicy);
+				Operators = new __Operators(client, this.retryPolicy);
+				Catalog = new __Catalog(client, this.retryPolicy);
+				Payments = new __Payments(client, this.retryPolicy);
+				Accounts = new __Accounts(client, this.retryPolicy);
+				Colors = new __Colors(client, this.retryPolicy);
+				Auth = new __Auth(client, this.retryPolicy);
+				Stats = new __Stats(client, this.retryPolicy);
+				Status = new __Status(client, this.retryPolicy);
+			}
+		}
 
 		public __Users Users { get; private set; }
 		public __Admin Admin { get; private set; }

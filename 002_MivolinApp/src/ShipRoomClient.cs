@@ -98,7 +98,7 @@ namespace Mivolin.App
             this.retryPolicy     = retryPolicy ?? NoRetryPolicy.Instance;
 
 			// Each API group keeps its own reference to the resolved policy, which is never null
-			// here. Setting RetryPolicy on this object later does not reach the groups.
+			// here. Setting RetryPolicy on this object later builds the groups again.
 			this.Shipments = new __Shipments(client, this.retryPolicy);
 			this.Labels = new __Labels(client, this.retryPolicy);
 			this.Cards = new __Cards(client, this.retryPolicy);
@@ -213,7 +213,15 @@ namespace Mivolin.App
             get { return retryPolicy; }
             // Assigning null restores NoRetryPolicy, so the field is never null after
             // construction.
-            set { retryPolicy = value ?? NoRetryPolicy.Instance; }
+            set
+            {
+                retryPolicy = value ?? NoRetryPolicy.Instance;
+
+                this.Shipments = new __Shipments(client, this.retryPolicy);
+                this.Labels = new __Labels(client, this.retryPolicy);
+                this.Cards = new __Cards(client, this.retryPolicy);
+                this.Colors = new __Colors(client, this.retryPolicy);
+            }
         }
 
                 
