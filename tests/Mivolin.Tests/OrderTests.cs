@@ -36,6 +36,9 @@ namespace Mivolin.Tests
                 var details = run.WaitFor("Pickup Time");
                 Assert.Contains("(disabled)", details.Substring(details.IndexOf("[checkout]")));
 
+                // The quantity does not go below one.
+                Assert.Contains("[numberOfProducts] Label: 1 Standard Bag", run.Run("tap subtractProduct"));
+
                 run.Tap("Hypoallergenic $2");
                 Assert.Contains("[price] Label: $31.99", run.Phone.Show());
                 run.Run("tap pickupWindows[0]");
