@@ -27,7 +27,7 @@ namespace CustomerApp.Views
             pickupWindows.ItemTemplate = CreateTimeSlotTemplate();
             deliveryWindows.ItemTemplate = CreateTimeSlotTemplate();
             var instructionTemplate = new DataTemplate();
-            var instructionBlock = new q
+            var instructionBlock = new SpecialInstructionTemplate
             {
                 parentValues = new object[] { instructionTemplate, specialInstructions, pageLayout, this },
                 root = this
@@ -112,14 +112,15 @@ namespace CustomerApp.Views
 
         /// <summary>
         /// Builds one special instruction block; its parents, nearest first, give the resources
-        /// and names it looks up. Its option rows are built by r.
+        /// and names it looks up. Its option rows are built by
+        /// InstructionOptionTemplate.
         /// </summary>
-        private sealed partial class q
+        private sealed partial class SpecialInstructionTemplate
         {
             public object[] parentValues;
             public OrderDetailsPage root;
 
-            private sealed class r
+            private sealed class InstructionOptionTemplate
             {
                 public object[] parentValues;
                 public OrderDetailsPage root;

@@ -7,7 +7,7 @@ namespace CustomerApp.Views {
     
     public partial class OrderDetailsPage : global::Xamarin.Forms.ContentPage {
         
-        private sealed partial class q {
+        private sealed partial class SpecialInstructionTemplate {
             internal object LoadDataTemplate()
             {
                 global::Xamarin.Forms.BoxView c;
@@ -89,7 +89,7 @@ namespace CustomerApp.Views {
                 tm.Add("controls", "clr-namespace:Mivolin.App.Controls;assembly=Mivolin.App");
                 tm.Add("behaviors", "clr-namespace:Mivolin.App.Behaviors;assembly=Mivolin.App");
                 tm.Add("ffimageloading", "clr-namespace:FFImageLoading.Forms;assembly=FFImageLoading.Forms");
-                tk.Add(tl, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(tm, typeof(q).GetTypeInfo().Assembly));
+                tk.Add(tl, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(tm, typeof(SpecialInstructionTemplate).GetTypeInfo().Assembly));
                 tf.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(402, 45)));
                 object rp = te.ProvideValue(tf);
                 o.Style = ((global::Xamarin.Forms.Style)(rp));
@@ -127,7 +127,7 @@ namespace CustomerApp.Views {
                 tv.Add("controls", "clr-namespace:Mivolin.App.Controls;assembly=Mivolin.App");
                 tv.Add("behaviors", "clr-namespace:Mivolin.App.Behaviors;assembly=Mivolin.App");
                 tv.Add("ffimageloading", "clr-namespace:FFImageLoading.Forms;assembly=FFImageLoading.Forms");
-                tt.Add(tu, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(tv, typeof(q).GetTypeInfo().Assembly));
+                tt.Add(tu, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(tv, typeof(SpecialInstructionTemplate).GetTypeInfo().Assembly));
                 to.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(409, 49)));
                 object rt = tn.ProvideValue(to);
                 ri.Style = ((global::Xamarin.Forms.Style)(rt));
@@ -163,7 +163,7 @@ namespace CustomerApp.Views {
                 ue.Add("controls", "clr-namespace:Mivolin.App.Controls;assembly=Mivolin.App");
                 ue.Add("behaviors", "clr-namespace:Mivolin.App.Behaviors;assembly=Mivolin.App");
                 ue.Add("ffimageloading", "clr-namespace:FFImageLoading.Forms;assembly=FFImageLoading.Forms");
-                uc.Add(ud, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(ue, typeof(q).GetTypeInfo().Assembly));
+                uc.Add(ud, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(ue, typeof(SpecialInstructionTemplate).GetTypeInfo().Assembly));
                 tx.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(414, 53)));
                 object rx = tw.ProvideValue(tx);
                 rh.Style = ((global::Xamarin.Forms.Style)(rx));
@@ -205,7 +205,7 @@ namespace CustomerApp.Views {
                 un.Add("controls", "clr-namespace:Mivolin.App.Controls;assembly=Mivolin.App");
                 un.Add("behaviors", "clr-namespace:Mivolin.App.Behaviors;assembly=Mivolin.App");
                 un.Add("ffimageloading", "clr-namespace:FFImageLoading.Forms;assembly=FFImageLoading.Forms");
-                ul.Add(um, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(un, typeof(q).GetTypeInfo().Assembly));
+                ul.Add(um, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(un, typeof(SpecialInstructionTemplate).GetTypeInfo().Assembly));
                 ug.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(421, 53)));
                 object sc = uf.ProvideValue(ug);
                 @if.Converter = ((global::Xamarin.Forms.IValueConverter)(sc));
@@ -247,7 +247,7 @@ namespace CustomerApp.Views {
                 uw.Add("controls", "clr-namespace:Mivolin.App.Controls;assembly=Mivolin.App");
                 uw.Add("behaviors", "clr-namespace:Mivolin.App.Behaviors;assembly=Mivolin.App");
                 uw.Add("ffimageloading", "clr-namespace:FFImageLoading.Forms;assembly=FFImageLoading.Forms");
-                uu.Add(uv, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(uw, typeof(q).GetTypeInfo().Assembly));
+                uu.Add(uv, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(uw, typeof(SpecialInstructionTemplate).GetTypeInfo().Assembly));
                 up.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(426, 120)));
                 object sh = uo.ProvideValue(up);
                 @is.Source = sh;
@@ -259,8 +259,8 @@ namespace CustomerApp.Views {
                 @or.SetBinding(global::Mivolin.App.Behaviors.EventToCommandBehavior.CommandParameterProperty, sj);
                 ((global::System.Collections.Generic.ICollection<global::Xamarin.Forms.Behavior>)(rg.GetValue(global::Xamarin.Forms.VisualElement.BehaviorsProperty))).Add(@or);
                 global::Xamarin.Forms.DataTemplate ux = pw;
-                global::CustomerApp.Views.OrderDetailsPage.q.r uy = new global::CustomerApp.Views.OrderDetailsPage.q.r();
-                global::CustomerApp.Views.OrderDetailsPage.q.r uz = uy;
+                global::CustomerApp.Views.OrderDetailsPage.SpecialInstructionTemplate.InstructionOptionTemplate uy = new global::CustomerApp.Views.OrderDetailsPage.SpecialInstructionTemplate.InstructionOptionTemplate();
+                global::CustomerApp.Views.OrderDetailsPage.SpecialInstructionTemplate.InstructionOptionTemplate uz = uy;
                 object[] sl;
                 int sk;
                 sl = new object[((sk = parentValues.Length) + 5)];

@@ -7,7 +7,7 @@ namespace CustomerApp.Views
 {
 	public partial class OrderHistoryPage : ContentPage
 	{
-        private sealed partial class s
+        private sealed partial class OrderCardTemplate
         {
             /// <summary>
             /// Builds the visual tree for one order-history row. Each visual element here is meant

@@ -13,9 +13,9 @@ namespace CustomerApp.Views
             // Builds the XAML layout; its bindings stay empty until a BindingContext is set.
             InitializeComponent();
 
-            // The list's empty item template is filled by the order card of s.
+            // The list's empty item template is filled by the order card of OrderCardTemplate.
             var itemTemplate = ordersList.ItemTemplate;
-            var card = new s
+            var card = new OrderCardTemplate
             {
                 parentValues = new object[] { itemTemplate, ordersList, pageLayout, this },
                 root = this
@@ -29,7 +29,7 @@ namespace CustomerApp.Views
         /// Builds one order card; its parents, nearest first, give the resources and names it
         /// looks up.
         /// </summary>
-        private sealed partial class s
+        private sealed partial class OrderCardTemplate
         {
             public object[] parentValues;
             public OrderHistoryPage root;
