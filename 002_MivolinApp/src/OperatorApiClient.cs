@@ -88,7 +88,7 @@ namespace Mivolin.App {
 			this.retryPolicy = retryPolicy ?? NoRetryPolicy.Instance;
 
 			// Each sub-client captures the policy value passed here. Setting RetryPolicy on this
-			// object later does not change what the sub-clients hold.
+			// object later builds the sub-clients again.
 			Users = new __Users(client, this.retryPolicy);
 			Admin = new __Admin(client, this.retryPolicy);
 			Postmates = new __Postmates(client, this.retryPolicy);
