@@ -21,7 +21,7 @@ namespace Mivolin.App.Controls
 
         public static readonly BindableProperty IsTapEnabledProperty =
             BindableProperty.Create(nameof(IsTapEnabled), typeof(bool), typeof(RadioButton),
-                false, BindingMode.TwoWay, propertyChanged: OnVisualPropertyChanged);
+                false, BindingMode.TwoWay, propertyChanged: OnTapEnabledPropertyChanged);
 
         public static readonly BindableProperty InnerRadiusProperty =
             BindableProperty.Create(nameof(InnerRadius), typeof(int), typeof(RadioButton),
@@ -98,17 +98,18 @@ namespace Mivolin.App.Controls
             set { SetValue(UnSelectedColorProperty, value); }
         }
 
+        readonly TapGestureRecognizer radioTapGesture = new TapGestureRecognizer();
+
         public RadioButton()
         {
             // Every repaint goes through this handler.
             PaintSurface += OnCanvasViewPaintSurface;
+            radioTapGesture.Tapped += delegate
+            {
+                IsSelected = !IsSelected;
+            };
             if (IsTapEnabled)
             {
-                var radioTapGesture = new TapGestureRecognizer();
-                radioTapGesture.Tapped += delegate
-                {
-                    IsSelected = !IsSelected;
-                };
                 GestureRecognizers.Add(radioTapGesture);
             }
         }
@@ -164,6 +165,21 @@ namespace Mivolin.App.Controls
             if (bindable is RadioButton radioButton)
             {
                 // Queues a repaint. Drawing happens later in the paint handler.
+                radioButton.InvalidateSurface();
+            }
+        }
+        /// <summary>
+        /// IsTapEnabled is set after construction (markup or a binding), so the tap gesture is
+        /// added and removed here.
+        /// </summary>
+        static void OnTapEnabledPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (bindable is RadioButton radioButton)
+            {
+                if ((bool)newValue)
+                    radioButton.GestureRecognizers.Add(radioButton.radioTapGesture);
+                else
+                    radioButton.GestureRecognizers.Remove(radioButton.radioTapGesture);
                 radioButton.InvalidateSurface();
             }
         }
