@@ -381,16 +381,13 @@ namespace Mivolin.App
             ObservableCollection<FastCalendarWeek> collection = new ObservableCollection<FastCalendarWeek>();
             var temp = new List<FastCalendarDayInfo>(7);
 
-            // The span is rounded up to a multiple of 7 so the weeks fill out. For example, 10
-            // becomes 14, and 14 stays 14.
-            if (span % 7 != 0)
-            {
-                span = span + (7 - (span % 7));
-            }
+            // The span is rounded up to the next multiple of 7 above it so the weeks fill out and
+            // still hold MaxDate. For example, 10 becomes 14, and 14 becomes 21.
+            span = span + (7 - (span % 7));
             // The loop covers span + 1 days, from offset 0 through span. A week is added only when
             // the next day arrives and the list already holds seven days. This leaves the day at
             // offset span in a new list that is not added, so the collection holds span / 7 weeks.
-            // With span 14, days 0-6 and 7-13 form two weeks.
+            // With span 21, days 0-6, 7-13 and 14-20 form three weeks.
             for (int i = 0; i <= span; i++)
             {
                 // Days beyond MaxDate are still created to fill the last week, and
