@@ -8,7 +8,7 @@ namespace Mivolin.App {
     public enum MivolinDeliverySessionStatus {
         [EnumMember(Value = "unknown")]
         Unknown,
-        [EnumMember(Value = "new-sesion")]
+        [EnumMember(Value = "new-session")]
         NewSession,
         [EnumMember(Value = "address-page-pending")]
         AddressPagePending,
