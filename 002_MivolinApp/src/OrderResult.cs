@@ -21,7 +21,7 @@ using Neon.Tasks;
 namespace Mivolin.App
 {
     /// <summary>
-    /// The outcome of an order: a status and any workflow error. Submitted is the one status that
+    /// The outcome of an order: a status and any workflow error. Unknown is the one status that
     /// is never written, and a null error removes its key.
     /// </summary>
     public class OrderResult : NotifyPropertyChanged, IRoundtripData
