@@ -103,6 +103,8 @@ public static class OrderStatusExtension
                 return true;
             case OrderStatus.Washing:
                 return true;
+            case OrderStatus.Folding:
+                return true;
             case OrderStatus.ShipRoomProcessed:
                 return true;
             case OrderStatus.DiscountsProcessed:
