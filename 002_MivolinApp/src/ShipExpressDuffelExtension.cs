@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Mivolin.Common;
 
 namespace Mivolin.App
@@ -6,8 +7,8 @@ namespace Mivolin.App
     public static class ShipExpressDuffelExtension
     {
         /// <summary>
-        /// Compares field by field with ==. BagIds equals only when both sides share the same
-        /// instance or are both null. The first argument must not be null.
+        /// Compares field by field with ==. BagIds equals when both sides hold the same ids in the
+        /// same order, or are both null. The first argument must not be null.
         /// </summary>
         public static bool Equals(this ShipExpressDuffel a, ShipExpressDuffel b)
         {
@@ -15,7 +16,7 @@ namespace Mivolin.App
                 a.PrettyId == b.PrettyId &&
                 a.AccountId == b.AccountId &&
                 a.AccountName == b.AccountName &&
-                a.BagIds == b.BagIds &&
+                (a.BagIds == b.BagIds || (a.BagIds != null && b.BagIds != null && a.BagIds.SequenceEqual(b.BagIds))) &&
                 a.DeliveryAddress == b.DeliveryAddress &&
                 a.CreatedAt == b.CreatedAt &&
                 a.DeliveryDeadline == b.DeliveryDeadline &&

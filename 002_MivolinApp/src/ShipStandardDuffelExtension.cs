@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Mivolin.Common;
 
 namespace Mivolin.App
@@ -6,8 +7,8 @@ namespace Mivolin.App
     public static class ShipStandardDuffelExtension
     {
         /// <summary>
-        /// Compares with ==. BagIds matches only when both share one instance or are both null. The
-        /// first argument must not be null.
+        /// Compares with ==. BagIds matches when both hold the same ids in the same order, or are
+        /// both null. The first argument must not be null.
         /// </summary>
         public static bool Equals(this ShipStandardDuffel a, ShipStandardDuffel b)
         {
@@ -15,7 +16,7 @@ namespace Mivolin.App
                 a.PrettyId == b.PrettyId &&
                 a.AccountId == b.AccountId &&
                 a.AccountName == b.AccountName &&
-                a.BagIds == b.BagIds &&
+                (a.BagIds == b.BagIds || (a.BagIds != null && b.BagIds != null && a.BagIds.SequenceEqual(b.BagIds))) &&
                 a.DeliveryAddress == b.DeliveryAddress &&
                 a.CreatedAt == b.CreatedAt &&
                 a.DeliveryDeadline == b.DeliveryDeadline &&
