@@ -808,7 +808,7 @@ namespace Mivolin.Common
             serviceMaps[serviceMapName].AddServiceDescription("operator-api",           new ServiceEndpoint() { PathPrefix = "v1", Port = 11014 });
             serviceMaps[serviceMapName].AddServiceDescription("operator-app-data",      new ServiceEndpoint() { PathPrefix = "v1", Port = 11028 });
             serviceMaps[serviceMapName].AddServiceDescription("operator-mivolin-init",   new ServiceEndpoint() { PathPrefix = "v1", Port = 11015 });
-            serviceMaps[serviceMapName].AddServiceDescription("ops-bot",                new ServiceEndpoint() { Port = 11028 });
+            serviceMaps[serviceMapName].AddServiceDescription("ops-bot",                new ServiceEndpoint() { Port = 11029 });
             serviceMaps[serviceMapName].AddServiceDescription("payment-manager",        new ServiceEndpoint() { PathPrefix = "v1", Port = 11016 });
             serviceMaps[serviceMapName].AddServiceDescription("payments-api",           new ServiceEndpoint() { PathPrefix = "v1", Port = 11017 });
             serviceMaps[serviceMapName].AddServiceDescription("paypal-processor",       new ServiceEndpoint() { PathPrefix = "v1", Port = 11018 });
