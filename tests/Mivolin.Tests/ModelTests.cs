@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+
 using Mivolin.App;
 using Newtonsoft.Json.Linq;
 
@@ -38,6 +40,24 @@ namespace Mivolin.Tests
             Assert.Equal("kept", (string)saved["OrderProducts"][0]["Extra"]);
             Assert.Equal(25.5m, (decimal)saved["OrderProducts"][0]["Price"]["Amount"]);
             Assert.Equal(order, CustomerOrder.CreateFrom(saved.ToString()));
+        }
+
+        [Fact]
+        public void DuffelsHoldingTheSameBagsAreEqual()
+        {
+            var standard = new ShipStandardDuffel { Id = "d1", BagIds = new ObservableCollection<string> { "b1", "b2" } };
+            var express = new ShipExpressDuffel { Id = "d2", BagIds = new ObservableCollection<string> { "b1", "b2" } };
+
+            Assert.True(ShipStandardDuffelExtension.Equals(standard, new ShipStandardDuffel { Id = "d1", BagIds = new ObservableCollection<string> { "b1", "b2" } }));
+            Assert.False(ShipStandardDuffelExtension.Equals(standard, new ShipStandardDuffel { Id = "d1", BagIds = new ObservableCollection<string> { "b1" } }));
+            Assert.True(ShipExpressDuffelExtension.Equals(express, new ShipExpressDuffel { Id = "d2", BagIds = new ObservableCollection<string> { "b1", "b2" } }));
+        }
+
+        [Fact]
+        public void FoldingOrderIsStillInProgress()
+        {
+            Assert.True(OrderStatus.Folding.IsOrderInProgress());
+            Assert.False(OrderStatus.DeliveredToCustomer.IsOrderInProgress());
         }
     }
 }

@@ -1,5 +1,8 @@
+using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
+
+using Mivolin.App;
 
 using Xunit;
 
@@ -91,6 +94,21 @@ namespace Mivolin.Tests
                 Assert.Equal(Dollars(discounted, "[total]") + Dollars(discounted, "[tax]"), Dollars(receipt, "Order Total:"));
                 Assert.Contains("1500 Pike Place", receipt);
                 Assert.Contains("staticmaps/image?center=1500 Pike Place", receipt);
+            }
+        }
+
+        [Fact]
+        public void PickupCalendarHoldsItsLastDayTwoWeeksOn()
+        {
+            using (var run = new PhoneRun())
+            {
+                // The calendar takes its shadow style from the running app.
+                run.Start();
+                run.WaitFor("Welcome to Mivolin");
+
+                var calendar = new FastCalendar { MinDate = new DateTime(2026, 12, 17), MaxDate = new DateTime(2026, 12, 31) };
+
+                Assert.Contains(calendar.CalendarWeekCollection, week => week.Day1.Date <= calendar.MaxDate && calendar.MaxDate <= week.Day7.Date);
             }
         }
     }

@@ -2,9 +2,11 @@ using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 
 using Couchbase.Lite;
 using Mivolin.App;
+using Xamarin.Forms;
 
 using Xunit;
 
@@ -106,6 +108,16 @@ namespace Mivolin.Tests
 
             Assert.Equal("Between 8:00 am and 10:30 am", converter.Convert(window, typeof(string), "range", CultureInfo.InvariantCulture));
             Assert.Equal("Leave bag outside by 7:45 am", converter.Convert(window, typeof(string), "instructions", CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void RadioButtonTogglesOnATapOnceTapsAreEnabled()
+        {
+            var radio = new Mivolin.App.Controls.RadioButton { IsTapEnabled = true };
+
+            radio.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(radio);
+
+            Assert.True(radio.IsSelected);
         }
 
         [Fact]

@@ -38,6 +38,7 @@ namespace Mivolin.Tests
             Assert.Empty(clone["hook-distributor"].Endpoints);
             Assert.Equal("localhost", clone["operator-dashboard"].Address);
             Assert.Equal(11050, clone["operator-dashboard"].Endpoints.Default.Port);
+            Assert.NotEqual(clone["ops-bot"].Endpoints.Default.Port, clone["operator-app-data"].Endpoints.Default.Port);
         }
 
         [Fact]
