@@ -72,7 +72,7 @@ public static class OrderStatusExtension
     public static bool IsOrderInProgress(this OrderStatus value)
     {
         // Canceled, Completed, DeliveredToCustomer and PaymentFailed are the end states. Every
-        // other listed stage, from pending pickup through delivery, counts as in progress.
+        // other listed stage, from placed through delivery, counts as in progress.
         switch (value)
         {
             case OrderStatus.Canceled:
@@ -112,6 +112,12 @@ public static class OrderStatusExtension
             case OrderStatus.DiscountsProcessing:
                 return true;
             case OrderStatus.ShipRoomProcessing:
+                return true;
+            case OrderStatus.Placed:
+                return true;
+            case OrderStatus.PaymentProcessing:
+                return true;
+            case OrderStatus.PaymentProcessed:
                 return true;
             // Unlisted statuses count as not in progress, so a new stage must be added here or it
             // will be treated as finished.

@@ -54,8 +54,9 @@ namespace Mivolin.Tests
         }
 
         [Fact]
-        public void FoldingOrderIsStillInProgress()
+        public void OrdersShortOfTheEndStatesAreInProgress()
         {
+            Assert.True(OrderStatus.Placed.IsOrderInProgress());
             Assert.True(OrderStatus.Folding.IsOrderInProgress());
             Assert.False(OrderStatus.DeliveredToCustomer.IsOrderInProgress());
         }
